@@ -1,0 +1,56 @@
+using MqCenInt;
+using System;
+
+namespace WelraVan
+{
+    /// <summary>
+    /// Builds the SELECT that limits a feature's table to the objects the current user may access,
+    /// using the COM security manager for the WHERE part.
+    /// </summary>
+    public class MqSecurityManager
+    {
+        public enum SecurityFeature{
+            Widget = 0,
+        }
+	
+        private MqCensusSessionCore _mqCensusSessionCore;
+
+        public MqSecurityManager(MqCensusSessionCore mqCensusSessionCore)
+        {
+            this._mqCensusSessionCore = mqCensusSessionCore;
+        }
+
+        public string GetAvailableObjectsSQL(SecurityFeature securityFeature)
+        {
+            String strAvailTable = "";
+            String strObjectID = "";
+            cenTableTypeID TableID = cenTableTypeID.cenTableTypeID_Widget;
+            switch(securityFeature)
+            {
+                case SecurityFeature.Widget:
+                    strAvailTable = "tblWidget";
+                    TableID = cenTableTypeID.cenTableTypeID_Widget;
+                    strObjectID = "115";
+                    break;
+            }
+
+            string tableName = "";
+            IMqSecurityMgr securityMgr = new MqCenX20.CMqSecurityMgr();
+
+            // The session must be made active before the security manager is initialized with it.
+            this._mqCensusSessionCore.UseActiveSession();
+            securityMgr.Initialize(this._mqCensusSessionCore.Session, this._mqCensusSessionCore.GetUsersDataStore().MQDataStore);
+
+            string sOrigin = "";
+            string sRes = "";
+            // tableName comes back by reference and becomes the alias in the returned SELECT, so
+            // the WHERE text and the alias refer to the same name.
+            string sqlStatement = securityMgr.GetAvailableObjectsWhere(strObjectID, TableID, false, ref tableName, ref sOrigin, "nID", ref sRes);
+            String strRet = "SELECT * FROM [{0}] AS {1} WHERE {2}";
+            // Example for Widget: "SELECT * FROM [tblWidget] AS <alias> WHERE <condition>".
+            strRet = String.Format(strRet, strAvailTable, tableName, sqlStatement);
+            return strRet;
+        }
+			
+    }
+}

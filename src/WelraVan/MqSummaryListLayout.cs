@@ -1,0 +1,11 @@
+using MqUtilsNET;
+
+namespace WelraVan
+{
+    public class MqSummaryListLayout
+    {
+        public MqSummaryListLayout()
+        {
+        }
+    }
+}
