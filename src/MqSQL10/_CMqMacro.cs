@@ -18,5 +18,9 @@ namespace MqSQL10
         int UsageType { [DispId(0x68030007)] get; }
 
         string ValuesSource { [DispId(0x68030008)] [return: MarshalAs(UnmanagedType.BStr)] get; }
+
+        [DispId(0x60030009)]
+        [return: MarshalAs(UnmanagedType.Struct)]
+        object Expand([In, Out] ref int lngDtsRecordID, [In, Out, MarshalAs(UnmanagedType.Interface)] ref CMqExpression objExpression, [In, Out, MarshalAs(UnmanagedType.Interface)] ref ADODB.Recordset recRevisionHistory);
     }
 }

@@ -129,13 +129,13 @@ namespace WelraVan
                             retObj = UsersMacros.GetGroupMembers(m_CenSession, m_sArgument1);
                             break;
                         case MACRO_SUPERVISOR_OF:
-                            retObj = DtsRecordMacros.SupervisorOf(ref m_CenSession, m_CenSession.CurrentProject, iDtsRecordID, m_sArgument1);
+                            retObj = DtsRecordMacros.SupervisorOf(m_CenSession, m_CenSession.CurrentProject, iDtsRecordID, m_sArgument1);
                             break;
                         case MACRO_JOB_TITLE:
                             retObj = UsersMacros.FirstWithJobTitle(m_CenSession, m_sArgument1);
                             break;
                         case MACRO_TEACHER_OF:
-                            retObj = DtsRecordMacros.TeacherOf(ref m_CenSession, m_CenSession.CurrentProject, iDtsRecordID, m_sArgument1);
+                            retObj = DtsRecordMacros.TeacherOf(m_CenSession, m_CenSession.CurrentProject, iDtsRecordID, m_sArgument1);
                             break;
                         case MACRO_PARENT_EMAIL_OF:
                             retObj = DtsRecordMacros.ParentEmailOf(m_CenSession, m_CenSession.CurrentProject, iDtsRecordID, m_sArgument1);

@@ -1,5 +1,4 @@
 using System;
-using VNUtilsDotNET;
 using MqDBTools404;
 using System.Data;
 using MqCenUtilsNET;

@@ -1,5 +1,4 @@
 using System;
-using VNUtilsDotNET;
 using VNDBUtils;
 using MqDBTools404;
 using MqCenUtilsNET;

@@ -1,7 +1,6 @@
 using System.Runtime.InteropServices;
 using MqDBTools404;
 using MqCenInt;
-using MqCenLib10;
 
 namespace WelraVan
 {

@@ -197,7 +197,7 @@ namespace WelraVan
 
         public void OpenSession(string UserName, string Signature, HttpRequest Request, string CenSessionFileLocation)
         {
-            if (!MqSignature.VerifySignature(Signature, Request, true, true))
+            if (!MqSignature.VerifySignature(Signature, Request, true, true, null))
             {
                 throw new Exception("Signature invalid");
             }

@@ -1,6 +1,5 @@
 using System;
 using VNDBUtils;
-using VM.xPort.Ds2xl;
 using MqCenX20;
 
 namespace WelraVan

@@ -1,6 +1,5 @@
 using System;
 using System.Globalization;
-using VM.xPort.Ds2xl;
 using VNDBUtils;
 using MqUtilsNET;
 
@@ -38,7 +37,7 @@ namespace WelraVan
                 string sFieldName = (sMatchFieldName ?? "").Replace("]", "]]");
 
                 string sSQL = "SELECT TOP 1 [" + UserAccount.FLD_ID + "] FROM [tblUser] WHERE [" + sFieldName + "]=" + sMatchFieldValue;
-                iUserID = MqCenUtilsNET.MqCenUtils.IfNullL (m_oCenSess.DataStore (eDataStore.USERS).ExecuteScalar(sSQL));
+                iUserID = MqCenUtilsNET.MqCenUtils.IfNullL (m_oCenSess.DataStore (VNProject.DataStoreType.cenUsers).ExecuteScalar(sSQL));
                 if(iUserID!=0)
                 {
                     oAccount = new UserAccount(m_oCenSess, iUserID);

@@ -87,6 +87,11 @@ namespace WelraVan
         {
             m_oFlds = oFlds;
         }
+
+        public void InitCOM(MqDBTools404.CMqFieldCollection oFlds)
+        {
+            this.Initialize(new FieldCollection(oFlds));
+        }
         #endregion
 
         #region METHODS

@@ -44,7 +44,7 @@ namespace WelraVan
             {
                 if (p.ProjectID == iProjectID)
                 {
-                	IMqCenApp t = m_oCenSess.CenSessionApp;
+                	_IMqCenApp t = m_oCenSess.CenSessionApp;
                     p.InitializeProject(ref t);
                     bool bUseTransactions = false;
                     p.OpenProject(ref oConn, ref bClosing, ref bUseTransactions);

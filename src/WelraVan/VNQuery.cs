@@ -14,7 +14,7 @@ namespace WelraVan
         private const string FLD_ID = "nID";
         private const string FLD_ROW = "nRow";
 
-        private const string TABLE_SYSTEM_QUERIES = "tblSystemQueries";
+        internal const string TABLE_SYSTEM_QUERIES = "tblSystemQueries";
 
         public int ID
         {

@@ -35,6 +35,35 @@ namespace WelraVan
         }
 
         /// <summary>
+        /// One query per stored query of the Def store; the query table holds a row per condition.
+        /// </summary>
+        public bool Load(CMqDataStore dsDef)
+        {
+            try
+            {
+                VNDataStore oDef = new VNDataStore(dsDef);
+                string sSQL = "SELECT [" + FLD_ID + "], MIN([" + FLD_CAPTION + "]) AS [" + FLD_CAPTION + "], MIN([" + FLD_DEFAULT_SORT + "]) AS [" + FLD_DEFAULT_SORT +
+                              "], MIN([" + FLD_DEFAULT_LAYOUT + "]) AS [" + FLD_DEFAULT_LAYOUT + "] FROM [" + VNQuery.TABLE_SYSTEM_QUERIES + "] GROUP BY [" + FLD_ID + "] ORDER BY [" + FLD_ID + "]";
+                foreach (System.Data.DataRow oRow in oDef.ExecuteQuery(sSQL).Tables[0].Rows)
+                {
+                    VNQuery oQuery = new VNQuery();
+                    oQuery.m_dbDef = oDef;
+                    oQuery.ID = MqCenUtils.IfNullL(oRow[FLD_ID]);
+                    oQuery.Caption = MqCenUtils.IfNull(oRow[FLD_CAPTION]);
+                    oQuery.DefaultSortID = MqCenUtils.IfNullL(oRow[FLD_DEFAULT_SORT]);
+                    oQuery.DefaultLayoutID = MqCenUtils.IfNullL(oRow[FLD_DEFAULT_LAYOUT]);
+                    m_innerCollection.Add(oQuery.ID, oQuery);
+                }
+                return true;
+            }
+            catch (Exception ex)
+            {
+                MqEventLog.LogError(ex);
+                return false;
+            }
+        }
+
+        /// <summary>
         /// The collection starts empty. It is null if the constructor failed, in which case Exists
         /// logs and returns false.
         /// </summary>

@@ -29,6 +29,19 @@ namespace WelraVan
         }
 
         /// <summary>
+        /// The URL of the current request, from its server variables
+        /// </summary>
+        public static string GetCurrentURL(Request oRequest)
+        {
+            string sProtocol = GetServerVariable(CenCoreConstants.SVR_VAR_HTTPS, oRequest).ToUpper() == CenCoreConstants.SVR_VAR_HTTPS_ON ?
+                               CenCoreConstants.PROTOCOL_HTTPS : CenCoreConstants.PROTOCOL_HTTP;
+            string sQuery = GetServerVariable(CenCoreConstants.SVR_VAR_QUERY_STRING, oRequest);
+            return sProtocol + "://" + GetServerVariable(CenCoreConstants.SVR_VAR_SERVER_NAME, oRequest) + ":" +
+                   GetServerVariable(CenCoreConstants.SVR_VAR_SERVER_PORT, oRequest) + GetServerVariable(CenCoreConstants.SVR_VAR_SCRIPT_NAME, oRequest) +
+                   (sQuery == "" ? "" : "?" + sQuery);
+        }
+
+        /// <summary>
         /// Get the value of a query string variable
         /// </summary>
         public static string GetQueryStringVariable(string sVariable, Request oRequest)
@@ -36,10 +49,10 @@ namespace WelraVan
             try
             {
                 string strVariableValue = "";
-                // if "normal" query line but e.g. mqserv.asp?range=35&range=36, this returns 35, 36 of which we need only the last one
+                // a repeated variable, e.g. mqserv.asp?range=35&range=36, gives 35, 36, of which we need only the last one
                 IStringList oQueryStringVals = (IStringList)oRequest.QueryString[sVariable];
-                if ((oQueryStringVals != null) && (oQueryStringVals.Count > 2))
-                    strVariableValue = oQueryStringVals[1].ToString();
+                if ((oQueryStringVals != null) && (oQueryStringVals.Count > 0))
+                    strVariableValue = oQueryStringVals[oQueryStringVals.Count].ToString();
 
                 return strVariableValue;
             }

@@ -11,7 +11,6 @@ using System.Linq;
 using MqUtilsNET;
 using MqCenUtilsNET;
 using System.Runtime.InteropServices;
-using MqRulesNET;
 
 namespace WelraVan
 {
