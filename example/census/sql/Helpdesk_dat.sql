@@ -1,0 +1,4 @@
+CREATE TABLE tblDts (nID int PRIMARY KEY, tName text, nOriginator int, nAssignedTo int, tStatus text, tShowInSummary text);
+INSERT INTO tblDts VALUES (1, 'Printer jams', 2, 3, 'Open', '-1');
+INSERT INTO tblDts VALUES (2, 'No network', 3, 2, 'Closed', '-1');
+INSERT INTO tblDts VALUES (3, 'Draft request', 2, 3, 'Open', '0');

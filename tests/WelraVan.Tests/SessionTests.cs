@@ -1,0 +1,105 @@
+using System;
+using System.IO;
+using System.Web;
+using System.Web.Security;
+using Xunit;
+
+namespace WelraVan.Tests
+{
+    public class SessionTests : IDisposable
+    {
+        public void Dispose()
+        {
+            HttpContext.Current = null;
+            SessionResources.CensusSession = null;
+        }
+
+        private static string Signature(int iMinutesAgo)
+        {
+            string sPlain = DateTime.Now.AddMinutes(-iMinutesAgo).ToString("yyyyMMddHHmm");
+            string sEncrypted = new Mqsysutils40.CMqStringManipulation().MqEncrypt(ref sPlain);
+            return FormsAuthentication.HashPasswordForStoringInConfigFile(sEncrypted, "MD5").ToLower();
+        }
+
+        [Fact]
+        public void AspNetSessionIsSharedThroughTheSessionAndClosed()
+        {
+            string sSessionFile = Path.Combine(Census.CopyInstallation(), "census.xml");
+            MqCensusSessionCore oCore = new MqCensusSessionCore();
+            oCore.OpenSession("jsmith", "", sSessionFile, Census.StartAspNetRequest());
+
+            Assert.True(oCore.DoesSessionExist());
+            MqCensusSessionCore oPage = new MqCensusSessionCore("jsmith");
+            Assert.Equal("jsmith", oPage.GetUserName());
+            oPage.CloseAllConnections();
+            Assert.Equal(2, oPage.GetUserID());
+
+            oCore.CloseSession();
+            Assert.Null(oCore.GetUserName());
+        }
+
+        [Fact]
+        public void SignedSessionOpensForThisMinuteOnly()
+        {
+            string sSessionFile = Path.Combine(Census.CopyInstallation(), "census.xml");
+            Census.StartAspNetRequest();
+            MqCensusSessionCore oCore = new MqCensusSessionCore();
+
+            oCore.OpenSession("mjones", Signature(0), null, sSessionFile);
+            Assert.Equal("mjones", oCore.GetUserName());
+            Assert.True(oCore.DoesSessionExist());
+
+            Exception oEx = Assert.Throws<Exception>(() => new MqCensusSessionCore().OpenSession("mjones", Signature(5), null, sSessionFile));
+            Assert.Equal("Signature invalid", oEx.Message);
+        }
+
+        [Fact]
+        public void UnknownUserIsRefused()
+        {
+            Assert.False(new MqCensusSessionCore().GetDesktopSessionAlreadyLoggedOn("nobody", Census.CopyInstallation()));
+        }
+
+        [Fact]
+        public void SignedInUserHasNameIDAndRealm()
+        {
+            MqCensusSessionCore oCore = Census.Open("jsmith");
+
+            Assert.Equal("jsmith", oCore.GetUserName());
+            Assert.Equal(2, oCore.GetUserID());
+            Assert.Equal("North", oCore.GetRealm());
+        }
+
+        [Fact]
+        public void ProjectsOpenAndCloseOnTheirStores()
+        {
+            MqCensusSessionCore oCore = Census.Open();
+
+            VNProject oHelpdesk = oCore.OpenProject("Helpdesk");
+            Assert.Same(oHelpdesk, oCore.CurrentProject);
+            Assert.Equal("Helpdesk", oHelpdesk.Name);
+            Assert.Equal("tblDts", oHelpdesk.MainDataTable);
+            Assert.Equal(3, oHelpdesk.ExecuteQuery("SELECT * FROM [tblDts]").Tables[0].Rows.Count);
+            Assert.Equal("tStatus", oHelpdesk.Fields.GetField("Status").Name);
+            Assert.Equal("Helpdesk", oCore.GetProjectName(2));
+            oCore.CloseProject();
+
+            VNProject oUsers = oCore.Projects.GetUsersProject();
+            Assert.Equal(8, oUsers.TemplateID);
+            Assert.Equal("tblUser", oUsers.MainDataTable);
+            Assert.Equal("Supervisor", oUsers.Fields.GetField("Supervisor").Name);
+            Assert.Null(oCore.Projects.Get(99));
+        }
+
+        [Fact]
+        public void DesktopSessionIsKeptForLaterCalls()
+        {
+            string sFolder = Census.CopyInstallation();
+
+            Assert.True(SessionResources.GetDesktopSession("admin", sFolder));
+            MqCensusSessionCore oShared = SessionResources.CensusSession;
+            Assert.Equal("admin", oShared.GetUserName());
+            Assert.True(SessionResources.GetSession("jsmith"));
+            Assert.Same(oShared, SessionResources.CensusSession);
+        }
+    }
+}
