@@ -195,7 +195,7 @@ namespace MqCenX20
             Application = ParentApplication;
             if (Macros == null)
             {
-                Macros = new MqSQL10.CMqMacroCollection();
+                Macros = new MqSQL10.CMqMacroCollection(ParentApplication);
             }
         }
 

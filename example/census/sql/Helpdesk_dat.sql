@@ -2,3 +2,10 @@ CREATE TABLE tblDts (nID int PRIMARY KEY, tName text, nOriginator int, nAssigned
 INSERT INTO tblDts VALUES (1, 'Printer jams', 2, 3, 'Open', '-1');
 INSERT INTO tblDts VALUES (2, 'No network', 3, 2, 'Closed', '-1');
 INSERT INTO tblDts VALUES (3, 'Draft request', 2, 3, 'Open', '0');
+
+-- issue 6: the accessible-context columns
+ALTER TABLE tblDts ADD COLUMN Location text;
+ALTER TABLE tblDts ADD COLUMN Department text;
+ALTER TABLE tblDts ADD COLUMN Organization text;
+UPDATE tblDts SET Location = 'North', Department = 'North', Organization = 'North' WHERE nID IN (1, 2);
+UPDATE tblDts SET Location = 'South', Department = 'North', Organization = 'North' WHERE nID = 3;

@@ -8,3 +8,15 @@ INSERT INTO tblFieldDefs VALUES (3, 'nOriginator', 'tblDts', 'Originator', 1, 32
 INSERT INTO tblFieldDefs VALUES (4, 'nAssignedTo', 'tblDts', 'Assigned To', 1, 32, '', '');
 INSERT INTO tblFieldDefs VALUES (5, 'tStatus', 'tblDts', 'Status', 1, 32, '', '');
 INSERT INTO tblFieldDefs VALUES (6, 'tShowInSummary', 'tblDts', 'tShowInSummary', 1, 32, '', '');
+
+-- issue 6: stored queries, one row per condition (nID the query), and the accessible-context fields
+CREATE TABLE tblSystemQueries (nID int, nRow int, tCaption text, nDefaultSort int, nDefaultLayout int, tName text, tTest text,
+                               tValue text, tAndOr text, nLevel int, nParent int, nChild int, nBrother int, nDtsFieldID int,
+                               nValueType int);
+INSERT INTO tblSystemQueries VALUES (1, 1, 'Open issues', 5, 1, 'tStatus', '=', '''Open''', '', 0, 0, 0, 0, 5, 0);
+INSERT INTO tblSystemQueries VALUES (2, 1, 'Open issues of mjones or jsmith', 2, 1, 'tStatus', '=', '''Open''', 'AND', 0, 0, 2, 0, 5, 0);
+INSERT INTO tblSystemQueries VALUES (2, 2, 'Open issues of mjones or jsmith', 2, 1, 'nAssignedTo', '=', '3', 'OR', 1, 1, 0, 3, 4, 0);
+INSERT INTO tblSystemQueries VALUES (2, 3, 'Open issues of mjones or jsmith', 2, 1, 'nAssignedTo', '=', '2', '', 1, 1, 0, 2, 4, 0);
+INSERT INTO tblFieldDefs (nID, tColumn, tTable, tGlobalID, nRelationship, nTableDS, tWhere, tChoices) VALUES (20, 'Location', 'tblDts', 'Location', 1, 32, '', '');
+INSERT INTO tblFieldDefs (nID, tColumn, tTable, tGlobalID, nRelationship, nTableDS, tWhere, tChoices) VALUES (21, 'Department', 'tblDts', 'Department', 1, 32, '', '');
+INSERT INTO tblFieldDefs (nID, tColumn, tTable, tGlobalID, nRelationship, nTableDS, tWhere, tChoices) VALUES (22, 'Organization', 'tblDts', 'Organization', 1, 32, '', '');
