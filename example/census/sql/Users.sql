@@ -15,3 +15,7 @@ INSERT INTO tblGroupMembership VALUES (2, 1);
 INSERT INTO tblGroupMembership VALUES (3, 2);
 
 CREATE TABLE tblOptions (nID int PRIMARY KEY, nUserID int, nSetting int, tValue text);
+
+-- issue 9: names and e-mail addresses that MqFormula finds taken
+INSERT INTO tblUser (nID, tUserName, tEmailName) VALUES (900, 'JoSmith', 'josmith@example.org');
+INSERT INTO tblUser (nID, tUserName, tEmailName) VALUES (901, 'josmith1', NULL);
