@@ -297,69 +297,229 @@ namespace MqCenX20
     {
     }
 
+    /// <summary>
+    /// Adds, changes, reads, copies and deletes the records of the project's main table (the table of
+    /// its fields with relationship 1). A record string is "fieldID=value;fieldID=value" as
+    /// VNFldValueCollection.ToStringIDs writes it; the manager gives a new record the next nID.
+    /// </summary>
     public class CMqRecordsMgr : IMqRecordsMgr, MqCenInt.IMqERecordsMgr
     {
-        private const string ISSUE = "Records: issues, copies of records and sub-records, field-value strings (jobs 10, 19, 20, 21)";
-
         private _IMqCenApp m_oApp;
         private CMqProject m_oProject;
+        private RecordTable m_oTable;
 
         public void Initialize(ref _IMqCenApp objApp, ref CMqProject objProject)
         {
             m_oApp = objApp;
             m_oProject = objProject;
+            m_oTable = new RecordTable(objProject, objProject.Fields.First(f => f.RelationshipType == 1));
         }
 
         public int Add(ref string strRecordInformation, ref bool blnUrlDecode, bool blnConvertFieldValuesToUTF16ForSave = false)
         {
-            throw new NotImplementedException(ISSUE);
+            return m_oTable.Insert(m_oTable.Columns(strRecordInformation, blnUrlDecode));
         }
 
         public bool Update(ref string strRecordInformations, ref int lngRecordID, ref bool blnUrlDecode, bool blnConvertFieldValuesToUTF16ForSave,
                            bool blnOnlyUpdateIfChanged, ref bool blnRecordUpdated)
         {
-            throw new NotImplementedException(ISSUE);
+            Dictionary<string, object> oColumns = m_oTable.Columns(strRecordInformations, blnUrlDecode);
+            Dictionary<string, object> oOld = m_oTable.Read(lngRecordID);
+            blnRecordUpdated = oOld != null && (!blnOnlyUpdateIfChanged || oColumns.Any(c => Convert.ToString(oOld[c.Key]) != Convert.ToString(c.Value)))
+                               && m_oTable.Update(lngRecordID, oColumns) > 0;
+            return oOld != null;
         }
 
+        /// <summary>
+        /// "name=value;..." of the fields named (by ID, column or global ID, ';'-separated) for the
+        /// record, or for the record whose strConditionFieldName holds varConditionValue.
+        /// </summary>
         public string GetInfo(ref int lngRecordID, ref string strFieldsName, string strConditionFieldName, object varConditionValue)
         {
-            throw new NotImplementedException(ISSUE);
+            if (!string.IsNullOrEmpty(strConditionFieldName))
+            {
+                lngRecordID = m_oTable.Find(m_oTable.Field(strConditionFieldName).FieldName, varConditionValue);
+            }
+            Dictionary<string, object> oRow = m_oTable.Read(lngRecordID);
+            List<string> lstInfo = new List<string>();
+            foreach (string sName in strFieldsName.Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries))
+            {
+                lstInfo.Add(sName + "=" + MqUtilsNET.VNString.PropStringEncode(Convert.ToString(oRow[m_oTable.Field(sName).FieldName])));
+            }
+            return string.Join(";", lstInfo);
         }
 
         public bool DeleteRecord(int lngRecordID, ref bool blnRecycle)
         {
-            throw new NotImplementedException(ISSUE);
+            return m_oTable.Delete(lngRecordID) > 0;
         }
 
+        /// <summary>
+        /// A new record with the values of the other, then those of the record string.
+        /// </summary>
         public int Copy(int lngCopyFromID, string strRecordInformation = "")
         {
-            throw new NotImplementedException(ISSUE);
+            Dictionary<string, object> oColumns = m_oTable.Read(lngCopyFromID);
+            foreach (KeyValuePair<string, object> oDefault in m_oTable.Columns(strRecordInformation, false))
+            {
+                oColumns[oDefault.Key] = oDefault.Value;
+            }
+            return m_oTable.Insert(oColumns);
         }
     }
 
+    /// <summary>
+    /// Records of a sub-record table: the table of the sub-record field, whose rows hold their base
+    /// record's ID in nParentID.
+    /// </summary>
     public class CMqSubRecord : MqCenInt.IMqSubRecord
     {
-        private const string ISSUE = "Records: issues, copies of records and sub-records, field-value strings (jobs 10, 19, 20, 21)";
+        private int m_iBaseRecordID;
+        private RecordTable m_oTable;
 
         public void Init(int lngBaseRecordID, CMqField objSubRecordField, IMqCenApp objApp, CMqProject objProject,
                          CMqFieldCollection objFields, MqCenInt.IMqSecurityContext objSecurityContext)
         {
-            throw new NotImplementedException(ISSUE);
+            m_iBaseRecordID = lngBaseRecordID;
+            m_oTable = new RecordTable(objProject, objSubRecordField);
         }
 
         public int Add(string strRecordInformation, object varFieldsToSkip, int lngOptions, bool blnUrlDecode)
         {
-            throw new NotImplementedException(ISSUE);
+            Dictionary<string, object> oColumns = m_oTable.Columns(strRecordInformation, blnUrlDecode);
+            oColumns[RecordTable.FLD_PARENT_ID] = m_iBaseRecordID;
+            return m_oTable.Insert(oColumns);
         }
 
         public bool DELETE(int lngSubRecordID)
         {
-            throw new NotImplementedException(ISSUE);
+            return m_oTable.Delete(lngSubRecordID, m_iBaseRecordID) > 0;
         }
 
+        /// <summary>
+        /// A copy of the sub-record under the new base record, without the values of the fields to skip.
+        /// </summary>
         public int Copy(int lngNewBaseRecordID, int lngBaseSubRecordID, object arrFieldsToSkip)
         {
-            throw new NotImplementedException(ISSUE);
+            Dictionary<string, object> oColumns = m_oTable.Read(lngBaseSubRecordID);
+            foreach (object oSkip in arrFieldsToSkip as Array ?? new object[0])
+            {
+                oColumns.Remove(m_oTable.Field(oSkip.ToString()).FieldName);
+            }
+            oColumns[RecordTable.FLD_PARENT_ID] = lngNewBaseRecordID;
+            return m_oTable.Insert(oColumns);
+        }
+    }
+
+    /// <summary>
+    /// Rows of one table of a project, keyed by nID, in the store that the table's fields name.
+    /// </summary>
+    internal class RecordTable
+    {
+        internal const string FLD_ID = "nID";
+        internal const string FLD_PARENT_ID = "nParentID";
+        private readonly CMqFieldCollection m_oFields;
+        private readonly string m_sTable;
+        private readonly ADODB.Connection m_oConnection;
+
+        internal RecordTable(CMqProject oProject, CMqField oTableField)
+        {
+            cenDSConnectionReturnEnum eOpen = cenDSConnectionReturnEnum.cenDSEnsureOpenConnection;
+            m_oFields = oProject.Fields;
+            m_sTable = oTableField.TableName;
+            m_oConnection = oProject.GetAllDataStores().GetDataStoreByType(oTableField.TableDS).GetConnection(ref eOpen);
+        }
+
+        /// <summary>
+        /// The field of the table named by ID, column or global ID.
+        /// </summary>
+        internal CMqField Field(string sName)
+        {
+            int iID;
+            CMqField oField = int.TryParse(sName, out iID) ? m_oFields.GetFieldByID(iID) :
+                m_oFields.FirstOrDefault(f => f.TableName == m_sTable && (string.Equals(f.FieldName, sName, StringComparison.OrdinalIgnoreCase) ||
+                                                                         string.Equals(f.OriginalFieldCaption, sName, StringComparison.OrdinalIgnoreCase)));
+            if (oField == null || oField.TableName != m_sTable)
+            {
+                throw new COMException("No field " + sName + " in " + m_sTable);
+            }
+            return oField;
+        }
+
+        /// <summary>
+        /// The columns and values of a record string; the IDs are the manager's, so nID and nParentID are left out.
+        /// </summary>
+        internal Dictionary<string, object> Columns(string sRecordInformation, bool bUrlDecode)
+        {
+            Dictionary<string, object> oColumns = new Dictionary<string, object>();
+            string sInfo = bUrlDecode ? System.Web.HttpUtility.UrlDecode(sRecordInformation) : sRecordInformation;
+            foreach (System.Collections.DictionaryEntry oValue in MqUtilsNET.MqArguments.Parse(sInfo ?? "", ';'))
+            {
+                string sColumn = Field(oValue.Key.ToString()).FieldName;
+                if (sColumn != FLD_ID && sColumn != FLD_PARENT_ID)
+                {
+                    oColumns[sColumn] = oValue.Value;
+                }
+            }
+            return oColumns;
+        }
+
+        internal Dictionary<string, object> Read(int iID)
+        {
+            using (Mono.Data.Sqlite.SqliteCommand oCmd = m_oConnection.CreateCommand("SELECT * FROM [" + m_sTable + "] WHERE [" + FLD_ID + "] = @p0", iID))
+            using (System.Data.IDataReader oReader = oCmd.ExecuteReader())
+            {
+                return oReader.Read() ? Enumerable.Range(0, oReader.FieldCount).ToDictionary(i => oReader.GetName(i), i => oReader.GetValue(i)) : null;
+            }
+        }
+
+        internal int Find(string sColumn, object oValue)
+        {
+            using (Mono.Data.Sqlite.SqliteCommand oCmd = m_oConnection.CreateCommand("SELECT [" + FLD_ID + "] FROM [" + m_sTable + "] WHERE [" + sColumn + "] = @p0", oValue))
+            {
+                return MqCenUtilsNET.MqCenUtils.IfNullL(oCmd.ExecuteScalar());
+            }
+        }
+
+        /// <summary>
+        /// Adds the row under the next nID and gives that ID.
+        /// </summary>
+        internal int Insert(Dictionary<string, object> oColumns)
+        {
+            int iID;
+            using (Mono.Data.Sqlite.SqliteCommand oMax = m_oConnection.CreateCommand("SELECT MAX([" + FLD_ID + "]) FROM [" + m_sTable + "]"))
+            {
+                iID = MqCenUtilsNET.MqCenUtils.IfNullL(oMax.ExecuteScalar()) + 1;
+            }
+            oColumns[FLD_ID] = iID;
+            List<string> lstColumns = oColumns.Keys.ToList();
+            Execute("INSERT INTO [" + m_sTable + "] ([" + string.Join("], [", lstColumns) + "]) VALUES (" +
+                    string.Join(", ", lstColumns.Select((c, i) => "@p" + i)) + ")", lstColumns.Select(c => oColumns[c]));
+            return iID;
+        }
+
+        internal int Update(int iID, Dictionary<string, object> oColumns)
+        {
+            List<string> lstColumns = oColumns.Keys.ToList();
+            return Execute("UPDATE [" + m_sTable + "] SET " + string.Join(", ", lstColumns.Select((c, i) => "[" + c + "] = @p" + i)) +
+                           " WHERE [" + FLD_ID + "] = @p" + lstColumns.Count, lstColumns.Select(c => oColumns[c]).Concat(new object[] { iID }));
+        }
+
+        /// <summary>
+        /// Deletes the row; with a parent ID, only when the row belongs to that parent.
+        /// </summary>
+        internal int Delete(int iID, int iParentID = 0)
+        {
+            return Execute("DELETE FROM [" + m_sTable + "] WHERE [" + FLD_ID + "] = @p0" + (iParentID > 0 ? " AND [" + FLD_PARENT_ID + "] = @p1" : ""),
+                           iParentID > 0 ? new object[] { iID, iParentID } : new object[] { iID });
+        }
+
+        private int Execute(string sSQL, IEnumerable<object> oValues)
+        {
+            using (Mono.Data.Sqlite.SqliteCommand oCmd = m_oConnection.CreateCommand(sSQL, oValues.ToArray()))
+            {
+                return oCmd.ExecuteNonQuery();
+            }
         }
     }
 

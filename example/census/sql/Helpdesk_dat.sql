@@ -9,3 +9,9 @@ ALTER TABLE tblDts ADD COLUMN Department text;
 ALTER TABLE tblDts ADD COLUMN Organization text;
 UPDATE tblDts SET Location = 'North', Department = 'North', Organization = 'North' WHERE nID IN (1, 2);
 UPDATE tblDts SET Location = 'South', Department = 'North', Organization = 'North' WHERE nID = 3;
+
+-- issue 7: a sub-record table (notes of an issue)
+CREATE TABLE tblNotes (nID int PRIMARY KEY, nParentID int, tNote text, tAuthor text);
+INSERT INTO tblNotes VALUES (1, 1, 'Tray 2 cleaned', 'mjones');
+INSERT INTO tblNotes VALUES (2, 1, 'Still jams; part ordered', 'mjones');
+INSERT INTO tblNotes VALUES (3, 2, 'Switch restarted', 'jsmith');

@@ -20,3 +20,7 @@ INSERT INTO tblSystemQueries VALUES (2, 3, 'Open issues of mjones or jsmith', 2,
 INSERT INTO tblFieldDefs (nID, tColumn, tTable, tGlobalID, nRelationship, nTableDS, tWhere, tChoices) VALUES (20, 'Location', 'tblDts', 'Location', 1, 32, '', '');
 INSERT INTO tblFieldDefs (nID, tColumn, tTable, tGlobalID, nRelationship, nTableDS, tWhere, tChoices) VALUES (21, 'Department', 'tblDts', 'Department', 1, 32, '', '');
 INSERT INTO tblFieldDefs (nID, tColumn, tTable, tGlobalID, nRelationship, nTableDS, tWhere, tChoices) VALUES (22, 'Organization', 'tblDts', 'Organization', 1, 32, '', '');
+
+-- issue 7: the fields of the notes sub-record table (relationship 2)
+INSERT INTO tblFieldDefs (nID, tColumn, tTable, tGlobalID, nRelationship, nTableDS, tWhere, tChoices) VALUES (30, 'tNote', 'tblNotes', 'Notes', 2, 32, '', '');
+INSERT INTO tblFieldDefs (nID, tColumn, tTable, tGlobalID, nRelationship, nTableDS, tWhere, tChoices) VALUES (31, 'tAuthor', 'tblNotes', 'Note Author', 2, 32, '', '');
