@@ -264,10 +264,34 @@ namespace MqSQL10
     }
 
     /// <summary>
-    /// The fields of a SQL statement's columns.
+    /// The fields of a SQL statement's columns, each column named after the field's global ID.
     /// </summary>
-    public class CMqSQLFieldCol
+    public class CMqSQLFieldCol : IEnumerable<CMqField>
     {
+        private readonly List<CMqField> m_lstFields = new List<CMqField>();
+
+        public void Add(CMqField objField)
+        {
+            m_lstFields.Add(objField);
+        }
+
+        /// <summary>
+        /// The field of that global ID, null when the statement has none.
+        /// </summary>
+        public CMqField GetFieldByGID(string strGlobalID)
+        {
+            return m_lstFields.FirstOrDefault(f => string.Equals(f.OriginalFieldCaption, strGlobalID, StringComparison.OrdinalIgnoreCase));
+        }
+
+        public IEnumerator<CMqField> GetEnumerator()
+        {
+            return m_lstFields.GetEnumerator();
+        }
+
+        System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
+        {
+            return GetEnumerator();
+        }
     }
 
     public class CMqOrderByExpression

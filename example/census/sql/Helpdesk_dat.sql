@@ -15,3 +15,6 @@ CREATE TABLE tblNotes (nID int PRIMARY KEY, nParentID int, tNote text, tAuthor t
 INSERT INTO tblNotes VALUES (1, 1, 'Tray 2 cleaned', 'mjones');
 INSERT INTO tblNotes VALUES (2, 1, 'Still jams; part ordered', 'mjones');
 INSERT INTO tblNotes VALUES (3, 2, 'Switch restarted', 'jsmith');
+
+-- issue 8: the attachments sub-record table
+CREATE TABLE tblAttachments (nID int PRIMARY KEY, nParentID int, tName text, tURL text, tSource text, tAdded text, nCategory int);

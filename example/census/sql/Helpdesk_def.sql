@@ -24,3 +24,11 @@ INSERT INTO tblFieldDefs (nID, tColumn, tTable, tGlobalID, nRelationship, nTable
 -- issue 7: the fields of the notes sub-record table (relationship 2)
 INSERT INTO tblFieldDefs (nID, tColumn, tTable, tGlobalID, nRelationship, nTableDS, tWhere, tChoices) VALUES (30, 'tNote', 'tblNotes', 'Notes', 2, 32, '', '');
 INSERT INTO tblFieldDefs (nID, tColumn, tTable, tGlobalID, nRelationship, nTableDS, tWhere, tChoices) VALUES (31, 'tAuthor', 'tblNotes', 'Note Author', 2, 32, '', '');
+
+-- issue 8: the fields of the attachments table; the main attachments field's Where is the category
+INSERT INTO tblFieldDefs (nID, tColumn, tTable, tGlobalID, nRelationship, nTableDS, tWhere, tChoices) VALUES (40, 'tName', 'tblAttachments', 'Attachments', 2, 32, '2', '');
+INSERT INTO tblFieldDefs (nID, tColumn, tTable, tGlobalID, nRelationship, nTableDS, tWhere, tChoices) VALUES (41, 'nID', 'tblAttachments', 'Attachment - ID', 2, 32, '', '');
+INSERT INTO tblFieldDefs (nID, tColumn, tTable, tGlobalID, nRelationship, nTableDS, tWhere, tChoices) VALUES (42, 'tURL', 'tblAttachments', 'Attachment - URL', 2, 32, '', '');
+INSERT INTO tblFieldDefs (nID, tColumn, tTable, tGlobalID, nRelationship, nTableDS, tWhere, tChoices) VALUES (43, 'tSource', 'tblAttachments', 'Attachment - Source', 2, 32, '', '');
+INSERT INTO tblFieldDefs (nID, tColumn, tTable, tGlobalID, nRelationship, nTableDS, tWhere, tChoices) VALUES (44, 'tAdded', 'tblAttachments', 'Attachment - Added Date', 2, 32, '', '');
+INSERT INTO tblFieldDefs (nID, tColumn, tTable, tGlobalID, nRelationship, nTableDS, tWhere, tChoices) VALUES (45, 'nCategory', 'tblAttachments', 'Attachment - Category', 2, 32, '', '');
