@@ -151,14 +151,17 @@ namespace ADODB
             Fill((Connection)ActiveConnection, Source.ToString());
         }
 
-        internal int Fill(Connection oConnection, string sSQL)
+        /// <summary>
+        /// Reads the rows of the query; aValues bind @p0, @p1, ...
+        /// </summary>
+        internal int Fill(Connection oConnection, string sSQL, params object[] aValues)
         {
             m_oConnection = oConnection;
             Match oFrom = Regex.Match(sSQL, @"\bFROM\s+\[?(\w+)\]?", RegexOptions.IgnoreCase);
             m_sTable = oFrom.Success ? oFrom.Groups[1].Value : null;
             m_oTable = new DataTable();
             m_iPosition = 0;
-            using (SqliteCommand oCmd = oConnection.CreateCommand(sSQL))
+            using (SqliteCommand oCmd = oConnection.CreateCommand(sSQL, aValues))
             using (IDataReader oReader = oCmd.ExecuteReader())
             {
                 if (oReader.FieldCount > 0)

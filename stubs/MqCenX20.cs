@@ -363,35 +363,69 @@ namespace MqCenX20
         }
     }
 
+    /// <summary>
+    /// Object security over a plain access table of the Users store: tblObjectAccess (nTableTypeID,
+    /// nObjectID, nUserID, nGroupID) lets a user, or the members of a group (tblGroupMembership), see
+    /// an object. Feature IDs are not told apart: a listed object is available for every feature.
+    /// </summary>
     public class CMqSecurityMgr : MqCenInt.IMqSecurityMgr
     {
-        private const string ISSUE = "Settings, user options, the security filter, password-reset tokens, choice migration (jobs 7, 9, 11, 22, 23)";
+        private const string TBL_ACCESS = "tblObjectAccess";
+        private const string DEFAULT_ALIAS = "oObj";
 
+        private _IMqCenApp m_oCenApp;
+        private CMqDataStore m_oUsersDataStore;
+
+        /// <summary>
+        /// oObject is the Users store that holds the access table.
+        /// </summary>
         public void Initialize(object oCenApp, object oObject, object oVariant)
         {
-            throw new NotImplementedException(ISSUE);
+            m_oCenApp = (_IMqCenApp)oCenApp;
+            m_oUsersDataStore = (CMqDataStore)oObject;
         }
 
+        /// <summary>
+        /// "alias.joinField IN (the objects of that table type listed for the signed-in user or a
+        /// group of the user's)"; fills in an empty alias.
+        /// </summary>
         public string GetAvailableObjectsWhere(string strFeatureIDs, MqCenInt.cenTableTypeID lngObjectTableTypeID, bool blnUseDSDerivedTableName,
                                                ref string strObjectTableAlias, ref string strObjectTableName, string strObjectTableJoinField,
                                                ref string strSecurityTableName)
         {
-            throw new NotImplementedException(ISSUE);
+            int iUserID = MqCenUtilsNET.MqCenUtils.IfNullL(new VNDBUtils.VNDataStore(m_oUsersDataStore)
+                              .ExecuteScalar("SELECT [nID] FROM [tblUser] WHERE [tUserName] = @p0", m_oCenApp.User));
+            if (strObjectTableAlias == "")
+            {
+                strObjectTableAlias = DEFAULT_ALIAS;
+            }
+            return "[" + strObjectTableAlias + "].[" + strObjectTableJoinField + "] IN (SELECT [nObjectID] FROM [" + TBL_ACCESS + "]" +
+                   " WHERE [nTableTypeID] = " + (int)lngObjectTableTypeID + " AND ([nUserID] = " + iUserID +
+                   " OR [nGroupID] IN (SELECT [nGroupID] FROM [tblGroupMembership] WHERE [nUserID] = " + iUserID + ")))";
         }
     }
 
+    /// <summary>
+    /// User records: the rows of the Users store's tblUser.
+    /// </summary>
     public class CMqUserMgr
     {
-        private const string ISSUE = "Settings, user options, the security filter, password-reset tokens, choice migration (jobs 7, 9, 11, 22, 23)";
+        private CMqDataStoreCollection m_oDataStores;
 
         public void InitializeEx(ref object oDataStores)
         {
-            throw new NotImplementedException(ISSUE);
+            m_oDataStores = (CMqDataStoreCollection)oDataStores;
         }
 
+        /// <summary>
+        /// The user's tblUser row; EOF when there is none.
+        /// </summary>
         public ADODB.Recordset GetUserInfoByID(ref int lngUserID)
         {
-            throw new NotImplementedException(ISSUE);
+            cenDSConnectionReturnEnum eOpen = cenDSConnectionReturnEnum.cenDSEnsureOpenConnection;
+            ADODB.Recordset oRS = new ADODB.Recordset();
+            oRS.Fill(m_oDataStores.GetDataStoreByType(16).GetConnection(ref eOpen), "SELECT * FROM [tblUser] WHERE [nID] = @p0", lngUserID);
+            return oRS;
         }
     }
 }

@@ -32,7 +32,7 @@ namespace WelraVan {
 
                     string sUserName = MqCenUtils.IfNull(oRS.Fields["tUserName"]);
 
-                    string sExpires = DateTime.Now.AddHours(iHourDiff).ToString("yyyyMMddhh"); // hout precision
+                    string sExpires = DateTime.Now.AddHours(iHourDiff).ToString("yyyyMMddHH"); // hout precision
 
                     sTmpRefId += sExpires; // self-invalidate token after x hours
                     sTmpRefId = VNCryptography.CalculateMD5Hash(sTmpRefId);

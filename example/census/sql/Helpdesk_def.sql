@@ -8,3 +8,6 @@ INSERT INTO tblFieldDefs VALUES (3, 'nOriginator', 'tblDts', 'Originator', 1, 32
 INSERT INTO tblFieldDefs VALUES (4, 'nAssignedTo', 'tblDts', 'Assigned To', 1, 32, '', '');
 INSERT INTO tblFieldDefs VALUES (5, 'tStatus', 'tblDts', 'Status', 1, 32, '', '');
 INSERT INTO tblFieldDefs VALUES (6, 'tShowInSummary', 'tblDts', 'tShowInSummary', 1, 32, '', '');
+
+-- issue 10: the choice field nPriority of tblDts
+INSERT INTO tblFieldDefs (nID, tColumn, tTable, tGlobalID, nRelationship, nTableDS, tWhere, tChoices) VALUES (1000, 'nPriority', 'tblDts', 'Priority', 1, 32, '', '1=High;2=Medium;3=Low');

@@ -15,3 +15,15 @@ INSERT INTO tblGroupMembership VALUES (2, 1);
 INSERT INTO tblGroupMembership VALUES (3, 2);
 
 CREATE TABLE tblOptions (nID int PRIMARY KEY, nUserID int, nSetting int, tValue text);
+
+-- issue 10: widgets and the security stand-in's access table (nTableTypeID 22 = widget; a user or a group)
+CREATE TABLE tblWidget (nID int PRIMARY KEY, tName text);
+INSERT INTO tblWidget VALUES (1000, 'My open issues');
+INSERT INTO tblWidget VALUES (1001, 'Support load');
+INSERT INTO tblWidget VALUES (1002, 'Class list');
+INSERT INTO tblWidget VALUES (1003, 'Budget');
+CREATE TABLE tblObjectAccess (nTableTypeID int, nObjectID int, nUserID int, nGroupID int);
+INSERT INTO tblObjectAccess VALUES (22, 1000, 2, NULL);
+INSERT INTO tblObjectAccess VALUES (22, 1001, NULL, 1);
+INSERT INTO tblObjectAccess VALUES (22, 1002, NULL, 2);
+INSERT INTO tblObjectAccess VALUES (22, 1003, 1, NULL);
