@@ -48,6 +48,8 @@ namespace WelraVan.Tests
         /// </summary>
         public static HttpSessionState StartAspNetRequest()
         {
+            // Mono reads Trace's configuration on first use, and fails to while HttpContext.Current is set.
+            System.Diagnostics.Trace.Listeners.ToString();
             HttpContext oContext = new HttpContext(new HttpRequest("", "http://localhost/vd/page.aspx", ""), new HttpResponse(new StringWriter()));
             SessionStateUtility.AddHttpSessionStateToContext(oContext, new HttpSessionStateContainer("s1", new SessionStateItemCollection(),
                 new HttpStaticObjectsCollection(), 20, true, HttpCookieMode.UseCookies, SessionStateMode.InProc, false));

@@ -18,3 +18,9 @@ INSERT INTO tblNotes VALUES (3, 2, 'Switch restarted', 'jsmith');
 
 -- issue 8: the attachments sub-record table
 CREATE TABLE tblAttachments (nID int PRIMARY KEY, nParentID int, tName text, tURL text, tSource text, tAdded text, nCategory int);
+
+-- issue 10: a choice field that stores choice IDs (see tblFieldDefs 1000 in Helpdesk_def.sql)
+ALTER TABLE tblDts ADD COLUMN nPriority int;
+UPDATE tblDts SET nPriority = 1 WHERE nID = 1;
+UPDATE tblDts SET nPriority = 3 WHERE nID = 2;
+UPDATE tblDts SET nPriority = 2 WHERE nID = 3;

@@ -32,3 +32,6 @@ INSERT INTO tblFieldDefs (nID, tColumn, tTable, tGlobalID, nRelationship, nTable
 INSERT INTO tblFieldDefs (nID, tColumn, tTable, tGlobalID, nRelationship, nTableDS, tWhere, tChoices) VALUES (43, 'tSource', 'tblAttachments', 'Attachment - Source', 2, 32, '', '');
 INSERT INTO tblFieldDefs (nID, tColumn, tTable, tGlobalID, nRelationship, nTableDS, tWhere, tChoices) VALUES (44, 'tAdded', 'tblAttachments', 'Attachment - Added Date', 2, 32, '', '');
 INSERT INTO tblFieldDefs (nID, tColumn, tTable, tGlobalID, nRelationship, nTableDS, tWhere, tChoices) VALUES (45, 'nCategory', 'tblAttachments', 'Attachment - Category', 2, 32, '', '');
+
+-- issue 10: the choice field nPriority of tblDts
+INSERT INTO tblFieldDefs (nID, tColumn, tTable, tGlobalID, nRelationship, nTableDS, tWhere, tChoices) VALUES (1000, 'nPriority', 'tblDts', 'Priority', 1, 32, '', '1=High;2=Medium;3=Low');
