@@ -287,11 +287,6 @@ namespace ADODB
             m_oRecordset = oRecordset;
         }
 
-        public int Count
-        {
-            get { return m_oRecordset.Table.Columns.Count; }
-        }
-
         /// <summary>
         /// A field by name or by 0-based position.
         /// </summary>
@@ -318,11 +313,6 @@ namespace ADODB
         {
             m_oRecordset = oRecordset;
             m_oColumn = oColumn;
-        }
-
-        public string Name
-        {
-            get { return m_oColumn.ColumnName; }
         }
 
         public object Value

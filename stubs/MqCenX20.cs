@@ -304,14 +304,10 @@ namespace MqCenX20
     /// </summary>
     public class CMqRecordsMgr : IMqRecordsMgr, MqCenInt.IMqERecordsMgr
     {
-        private _IMqCenApp m_oApp;
-        private CMqProject m_oProject;
         private RecordTable m_oTable;
 
         public void Initialize(ref _IMqCenApp objApp, ref CMqProject objProject)
         {
-            m_oApp = objApp;
-            m_oProject = objProject;
             m_oTable = new RecordTable(objProject, objProject.Fields.First(f => f.RelationshipType == 1));
         }
 
