@@ -114,16 +114,18 @@ namespace MqSQL10
         }
 
         /// <summary>
-        /// The IDs of the project fields of the conditions whose FieldType is lngFieldType.
+        /// The IDs of the project fields of the conditions whose FieldType is lngFieldType; a condition
+        /// that carries no field type (0, as those loaded from stored queries) counts as any type.
         /// </summary>
         public object GetFieldsOfType(int lngFieldType)
         {
-            return m_oItems.Values.Where(e => e.FieldType == lngFieldType && e.FieldID > 0).Select(e => e.FieldID).Distinct().ToArray();
+            return m_oItems.Values.Where(e => (e.FieldType == lngFieldType || e.FieldType == 0) && e.FieldID > 0).Select(e => e.FieldID).Distinct().ToArray();
         }
 
         /// <summary>
         /// Appends copies of the other collection's conditions after the last one, joined to it by
-        /// strLinkingAndOr, as one bracketed group: one level deeper, the first opening the group.
+        /// strLinkingAndOr, as one bracketed group: one level deeper, the first opening the group. The
+        /// conditions already held become one group as well, so that the result reads (held) AND (appended).
         /// </summary>
         public void AppendExternalCol(IMqCondExpressionCol objCondExpressionCol, ref string strLinkingAndOr)
         {
@@ -136,6 +138,10 @@ namespace MqSQL10
             if (m_oItems.Count > 0)
             {
                 m_oItems[m_oItems.Keys.Max()].AndOr = strLinkingAndOr;
+            }
+            foreach (IMqCondExpression oHeld in m_oItems.Values)
+            {
+                oHeld.Level += 1;
             }
             foreach (int iKey in aKeys)
             {
@@ -213,7 +219,8 @@ namespace MqSQL10
         /// <summary>
         /// The conditions in the order of their rows, each joined to the next by its AndOr. A
         /// condition one level deeper than the one before opens a parenthesis, and one that has a
-        /// PreAndOr opens a new group of its level; a value in macro form is expanded.
+        /// PreAndOr opens a new group of its level; a value in macro form is expanded. The whole is one
+        /// expression in parentheses, so that a caller's AND applies to all of it.
         /// </summary>
         public string GetWhere(ref object objExpressions, ref int lngOptions, ref ADODB.Recordset recRevisionHistory)
         {
@@ -240,7 +247,7 @@ namespace MqSQL10
                 sWhere += (oField == null ? oExpression.Field : Column(oField)) + " " + oExpression.Operator + " " + m_oMacros.Expand(oExpression.Value);
                 sAndOr = string.IsNullOrEmpty(oExpression.AndOr) ? "AND" : oExpression.AndOr;
             }
-            return sWhere + new string(')', iOpen);
+            return sWhere == "" ? "" : "(" + sWhere + new string(')', iOpen) + ")";
         }
 
         /// <summary>

@@ -11,8 +11,8 @@ namespace WelraVan
         private const string FLD_PARENT_ID = "nParentID";
 
         /// <summary>
-        /// The attachments of ParentID, a column per field of the attachments table, named after its
-        /// global ID; an uploaded one's URL points to the uploaded file.
+        /// The attachments of ParentID in this field's category, a column per field of the attachments
+        /// table, named after its global ID; an uploaded one's URL points to the uploaded file.
         /// </summary>
         private DataTable GetListDataTable(ref CMqSQLFieldCol oSQLFlds)
         {
@@ -29,8 +29,9 @@ namespace WelraVan
             CMqSQLStatement oStatement = new CMqSQLStatement();
             oStatement.SelectClause = oSQLEngine.GetSelect(ref oFldIDs);
             oStatement.FromClause = oSQLEngine.GetFrom(oFldIDs);
-            oStatement.WhereClause = "[" + m_oMainAttachmentsFld.TableName + "].[" + FLD_PARENT_ID + "] = @p0";
-            DataTable dtAttachments = m_oVNProject.DataStore(m_oMainAttachmentsFld.TableDS).ExecuteQuery(oStatement.GetSQL(), m_iParentID).Tables[0];
+            oStatement.WhereClause = "[" + m_oMainAttachmentsFld.TableName + "].[" + FLD_PARENT_ID + "] = @p0 AND [" +
+                                     m_oMainAttachmentsFld.TableName + "].[" + oSQLFlds.GetFieldByGID(VNAttachment.FLD_CATEGORY).FieldName + "] = @p1";
+            DataTable dtAttachments = m_oVNProject.DataStore(m_oMainAttachmentsFld.TableDS).ExecuteQuery(oStatement.GetSQL(), m_iParentID, GetAttachmentCategory()).Tables[0];
 
             foreach (DataRow oRow in dtAttachments.Rows)
             {
@@ -43,15 +44,17 @@ namespace WelraVan
         }
 
         /// <summary>
-        /// Whether ParentID already holds an attachment with the same name and URL.
+        /// Whether ParentID already holds an attachment of this field with the same name and URL.
         /// </summary>
         public bool Exists(VNAttachment oAttachment)
         {
             CMqField oNameFld = m_oVNProject.Fields.GetFieldByGID(VNAttachment.FLD_NAME);
             CMqField oURLFld = m_oVNProject.Fields.GetFieldByGID(VNAttachment.FLD_URL);
+            CMqField oCategoryFld = m_oVNProject.Fields.GetFieldByGID(VNAttachment.FLD_CATEGORY);
             string sSQL = "SELECT COUNT(*) FROM [" + m_oMainAttachmentsFld.TableName + "] WHERE [" + FLD_PARENT_ID + "] = @p0 AND [" +
-                          oNameFld.FieldName + "] = @p1 AND [" + oURLFld.FieldName + "] = @p2";
-            return Convert.ToInt32(m_oVNProject.DataStore(m_oMainAttachmentsFld.TableDS).ExecuteScalar(sSQL, m_iParentID, oAttachment.Name, oAttachment.URL)) > 0;
+                          oNameFld.FieldName + "] = @p1 AND [" + oURLFld.FieldName + "] = @p2 AND [" + oCategoryFld.FieldName + "] = @p3";
+            return Convert.ToInt32(m_oVNProject.DataStore(m_oMainAttachmentsFld.TableDS).ExecuteScalar(sSQL, m_iParentID, oAttachment.Name, oAttachment.URL,
+                                                                                                        GetAttachmentCategory())) > 0;
         }
     }
 }

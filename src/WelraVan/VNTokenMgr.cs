@@ -26,7 +26,7 @@ namespace WelraVan
                 // build the seed string
                 string sSeed = "";
                 sSeed = VNWebUtils.GetServerVariable("REMOTE_ADDR", oRequest);
-                sSeed += DateTime.Now.AddMinutes((double) iMinDiff).ToString("yyyyMMddhhmm");
+                sSeed += DateTime.Now.AddMinutes((double) iMinDiff).ToString("yyyyMMddHHmm");
                 return VNCryptography.CalculateMD5Hash(sSeed);
             }
             catch (Exception eX)

@@ -10,14 +10,21 @@ namespace WelraVan.Tests
                                         "<Mq:FieldVal>Attachments</Mq:FieldVal>|<Mq:FieldVal>Attachment - URL</Mq:FieldVal></a>";
         private readonly MqCensusSessionCore m_oCore = Census.OpenHelpdesk();
 
-        private VNDtsAttachments AttachmentsOf(int iParentID)
+        private VNDtsAttachments AttachmentsOf(int iParentID, string sField = "Attachments")
         {
             VNDtsAttachments oAttachments = new VNDtsAttachments();
             oAttachments.InitCOM(m_oCore.CenSessionApp, m_oCore.CurrentProject.MqProject,
-                                 m_oCore.CurrentProject.MqProject.Fields.First(f => f.OriginalFieldCaption == "Attachments"));
+                                 m_oCore.CurrentProject.MqProject.Fields.First(f => f.OriginalFieldCaption == sField));
             oAttachments.UploadedFilesRoot = "/srv/files";
             oAttachments.ParentID = iParentID;
             return oAttachments;
+        }
+
+        private static string TemplateFile()
+        {
+            string sTemplate = Path.GetTempFileName();
+            File.WriteAllText(sTemplate, TEMPLATE);
+            return sTemplate;
         }
 
         private VNAttachment Attachment(string sName, string sURL, AttachmentSource eSource)
@@ -34,8 +41,7 @@ namespace WelraVan.Tests
         public void AttachmentsAreAddedListedAndRemoved()
         {
             VNDtsAttachments oAttachments = AttachmentsOf(1);
-            string sTemplate = Path.GetTempFileName();
-            File.WriteAllText(sTemplate, TEMPLATE);
+            string sTemplate = TemplateFile();
 
             Assert.True(oAttachments.Add(Attachment("Manual & notes", "http://docs/manual.pdf", AttachmentSource.Linked)));
             Assert.True(oAttachments.Add(Attachment("photo 1.png", "photo 1.png", AttachmentSource.Uploaded)));
@@ -52,7 +58,7 @@ namespace WelraVan.Tests
         }
 
         [Fact]
-        public void ExistsMatchesNameAndURLOfTheParent()
+        public void ExistsAndListMatchTheParentAndTheField()
         {
             VNDtsAttachments oAttachments = AttachmentsOf(1);
             oAttachments.Add(Attachment("Manual", "http://docs/manual.pdf", AttachmentSource.Linked));
@@ -60,6 +66,15 @@ namespace WelraVan.Tests
             Assert.True(oAttachments.Exists(Attachment("Manual", "http://docs/manual.pdf", AttachmentSource.Linked)));
             Assert.False(oAttachments.Exists(Attachment("Manual", "http://docs/manual-2.pdf", AttachmentSource.Linked)));
             Assert.False(AttachmentsOf(2).Exists(Attachment("Manual", "http://docs/manual.pdf", AttachmentSource.Linked)));
+
+            // a second attachments field, of category 3, with the project opened again to read it
+            m_oCore.CurrentProject.GetDataStore(VNProject.DataStoreType.cenDef).ExecuteQuery("INSERT INTO [tblFieldDefs] " +
+                "([nID], [tColumn], [tTable], [tGlobalID], [nRelationship], [nTableDS], [tWhere]) VALUES (46, 'tName', 'tblAttachments', 'Screenshots', 2, 32, '3')");
+            m_oCore.CloseProject();
+            m_oCore.OpenProject("Helpdesk");
+            VNDtsAttachments oScreenshots = AttachmentsOf(1, "Screenshots");
+            Assert.False(oScreenshots.Exists(Attachment("Manual", "http://docs/manual.pdf", AttachmentSource.Linked)));
+            Assert.Equal("", oScreenshots.GetListXML(TemplateFile()));
         }
     }
 }

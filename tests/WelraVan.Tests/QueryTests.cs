@@ -27,6 +27,21 @@ namespace WelraVan.Tests
             return oProject.Records.GetIDs(oEngine.GetWhere(ref oExpressions, ref iOptions, ref oHistory)).OrderBy(i => i).ToArray();
         }
 
+        /// <summary>
+        /// Query 10: Note Author = 'mjones' AND Status = 'Open'; query 11: Priority = 2 OR Status = 'Waiting'.
+        /// Record 2 is waiting, and a new record 4 of priority 2 is hidden from the summary list.
+        /// </summary>
+        private static void AddQueriesAndRows(VNProject oProject)
+        {
+            oProject.GetDataStore(VNProject.DataStoreType.cenDef).ExecuteQuery("INSERT INTO [tblSystemQueries] VALUES " +
+                "(10, 1, 'Noted by mjones', 5, 1, 'tAuthor', '=', '''mjones''', 'AND', 0, 0, 0, 0, 31, 0), " +
+                "(10, 2, 'Noted by mjones', 5, 1, 'tStatus', '=', '''Open''', '', 0, 0, 0, 0, 5, 0), " +
+                "(11, 1, 'Medium or waiting', 5, 1, 'nPriority', '=', '2', 'OR', 0, 0, 0, 0, 1000, 0), " +
+                "(11, 2, 'Medium or waiting', 5, 1, 'tStatus', '=', '''Waiting''', '', 0, 0, 0, 0, 5, 0)");
+            oProject.ExecuteQuery("UPDATE [tblDts] SET [tStatus] = 'Waiting' WHERE [nID] = 2; INSERT INTO [tblDts] " +
+                "([nID], [tName], [tStatus], [tShowInSummary], [Location], [nPriority]) VALUES (4, 'Hidden', 'Open', '0', 'North', 2)");
+        }
+
         [Fact]
         public void StoredQueriesGiveRowsCountsAndTotals()
         {
@@ -38,6 +53,11 @@ namespace WelraVan.Tests
             DataTable oCounts = oEngine.GetQueryDataSet(9, new[] { 5 }, QueryStyle.FieldCount).Tables[0];
             Assert.Equal(new[] { "Closed:1", "Open:1" }, oCounts.Rows.Cast<DataRow>().Select(r => r[0] + ":" + r[1]).OrderBy(s => s).ToArray());
             Assert.Equal(2L, oEngine.GetQueryDataSet(9, new[] { 5 }, QueryStyle.Total).Tables[0].Rows[0][0]);
+
+            AddQueriesAndRows(oCore.CurrentProject);
+            Assert.Equal(new[] { 1 }, IDs(oEngine.GetQueryDataSet(10, new[] { 1, 2 }, QueryStyle.FlatData)).Distinct());
+            Assert.Equal(new[] { 2 }, IDs(oEngine.GetQueryDataSet(11, new[] { 1, 2 }, QueryStyle.FlatData)));
+            Assert.Equal(1L, oEngine.GetQueryDataSet(11, new[] { 5 }, QueryStyle.Total).Tables[0].Rows[0][0]);
         }
 
         [Fact]
@@ -67,6 +87,10 @@ namespace WelraVan.Tests
             Assert.Equal(new[] { 1, 3 }, IDs(oProject, oBaseQuery.GetConditions(1, oCore.CenSessionApp, 7, (int)WebViewBaseQuery.Mode.DoNotUseAccessibleContext)));
             Assert.Equal(new[] { 1 }, IDs(oProject, oBaseQuery.GetConditions(1, oCore.CenSessionApp, 7, (int)WebViewBaseQuery.Mode.UseAccessibleContext)));
             Assert.Equal(new[] { 1, 2 }, IDs(oProject, oBaseQuery.GetConditions_AccessibleContext(oCore.CenSessionApp)));
+
+            AddQueriesAndRows(oProject);
+            Assert.Equal(new[] { 2, 3 }, IDs(oProject, oBaseQuery.GetConditions(11, oCore.CenSessionApp, 7, (int)WebViewBaseQuery.Mode.DoNotUseAccessibleContext)));
+            Assert.Equal(new[] { 2 }, IDs(oProject, oBaseQuery.GetConditions(11, oCore.CenSessionApp, 7, (int)WebViewBaseQuery.Mode.UseAccessibleContext)));
         }
 
         [Fact]
