@@ -12,19 +12,13 @@ namespace ADODB
     public enum CursorTypeEnum
     {
         adOpenUnspecified = -1,
-        adOpenForwardOnly = 0,
-        adOpenKeyset = 1,
-        adOpenDynamic = 2,
         adOpenStatic = 3
     }
 
     public enum LockTypeEnum
     {
         adLockUnspecified = -1,
-        adLockReadOnly = 1,
-        adLockPessimistic = 2,
-        adLockOptimistic = 3,
-        adLockBatchOptimistic = 4
+        adLockOptimistic = 3
     }
 
     public class Connection

@@ -49,7 +49,7 @@ namespace WelraVan
             try
             {
                 string strVariableValue = "";
-                // a repeated variable, e.g. mqserv.asp?range=35&range=36, gives 35, 36, of which we need only the last one
+                // if "normal" query line but e.g. mqserv.asp?range=35&range=36, this returns 35, 36 of which we need only the last one
                 IStringList oQueryStringVals = (IStringList)oRequest.QueryString[sVariable];
                 if ((oQueryStringVals != null) && (oQueryStringVals.Count > 0))
                     strVariableValue = oQueryStringVals[oQueryStringVals.Count].ToString();

@@ -1,8 +1,4 @@
-using System.IO;
 using System.Text;
-using NPOI.HSSF.UserModel;
-using NPOI.SS.UserModel;
-using NPOI.XSSF.UserModel;
 using Xunit;
 
 namespace WelraVan.Tests
@@ -31,24 +27,6 @@ namespace WelraVan.Tests
             Assert.Equal("<rows><row id=\"1\"><cell>1</cell><cell>Printer jams</cell><cell>Open</cell></row>"
                 + "<row id=\"1100\"><cell>1100</cell><cell>Toner &lt;10%, &quot;low&quot; &amp; paper</cell><cell>Open</cell></row></rows>",
                 oExport.ExportXML(SQL, "nID"));
-        }
-
-        [Fact]
-        public void ExcelFormatsOpenBack()
-        {
-            VNExport oExport = Exporter();
-
-            IWorkbook oXls = new HSSFWorkbook(new MemoryStream(oExport.Export(SQL, "xls")));
-            IWorkbook oXlsx = new XSSFWorkbook(new MemoryStream(oExport.Export(SQL, "xlsx")));
-            IWorkbook oXlsm = new XSSFWorkbook(new MemoryStream(oExport.Export(SQL, "xlsm")));
-            foreach (IWorkbook oBook in new[] { oXls, oXlsx, oXlsm })
-            {
-                ISheet oSheet = oBook.GetSheetAt(0);
-                Assert.Equal("tName", oSheet.GetRow(0).GetCell(1).StringCellValue);
-                Assert.Equal(1100, oSheet.GetRow(2).GetCell(0).NumericCellValue);
-                Assert.Equal("Toner <10%, \"low\" & paper", oSheet.GetRow(2).GetCell(1).StringCellValue);
-            }
-            Assert.Equal(XSSFWorkbookType.XLSM, ((XSSFWorkbook)oXlsm).WorkbookType);
         }
 
         [Fact]

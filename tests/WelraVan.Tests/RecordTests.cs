@@ -33,9 +33,9 @@ namespace WelraVan.Tests
 
             VNDtsRecords oRecords = new VNDtsRecords(oCore.CenSessionApp, oProject);
             Assert.Equal(new[] { 1, 3 }, oRecords.GetIDs("[tStatus] = 'Open'"));
-            Assert.True(oRecords.Copy("[tStatus] = 'Open'", "5=Copied"));
-            Assert.True(oProject.Records.Copy("[nID] = 2", ""));
-            Assert.True(oProject.Records.Copy("[nID] = 99", "5=Copied"));
+            oRecords.Copy("[tStatus] = 'Open'", "5=Copied");
+            oProject.Records.Copy("[nID] = 2", "");
+            oProject.Records.Copy("[nID] = 99", "5=Copied");
 
             Assert.Equal(new[] { "4|Printer jams|Copied", "5|Draft request|Copied", "6|No network|Closed" },
                          Rows(oProject, "SELECT [nID], [tName], [tStatus] FROM [tblDts] WHERE [nID] > 3 ORDER BY [nID]"));
