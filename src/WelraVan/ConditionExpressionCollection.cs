@@ -197,10 +197,13 @@ namespace WelraVan
 
         public IMqCondExpression GetFirst()
         {
-            IMqCondExpression oFirstRow;
+            IMqCondExpression oFirstRow = null;
             Array iRows = (Array)this.m_oExprCol.Keys();
-            int i = (int)iRows.GetValue(iRows.GetLowerBound(0));
-            oFirstRow = this.m_oExprCol[i];
+            if (iRows.Length > 0)
+            {
+                int i = (int)iRows.GetValue(iRows.GetLowerBound(0));
+                oFirstRow = this.m_oExprCol[i];
+            }
             return oFirstRow;
         }
 

@@ -86,9 +86,8 @@ namespace WelraVan
             {
                 case VNDBUtils.TableRelationshipType.RelationshipExisting:
                 case VNDBUtils.TableRelationshipType.RelationshipNew:
-                    sRetVal += DtsRecord.FLD_ID;
-                    break;
                 case VNDBUtils.TableRelationshipType.RelationshipNone:
+                    sRetVal += DtsRecord.FLD_ID;
                     break;
             }
             sRetVal += "] = " + m_iRecordID;

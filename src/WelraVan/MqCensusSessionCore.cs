@@ -226,7 +226,10 @@ namespace WelraVan
             MqEventLog.LogInformation("MqCensusSessionCore.OpenSession SessionInfoFile - " + _sSessionInfoFile);
             MqEventLog.LogInformation("MqCensusSessionCore.OpenSession RegistryProfile - " + _sRegistryProfile);
 
-            m_MqCenApp.OpenSession(ref _sUserName, ref _sPassword, ref oCenSessionFileLocation, ref _sRegistryProfile);
+            if (!m_MqCenApp.OpenSession(ref _sUserName, ref _sPassword, ref oCenSessionFileLocation, ref _sRegistryProfile))
+            {
+                throw new Exception("Logon failed");
+            }
 
             if (_bStateless == false)
             {
@@ -244,8 +247,7 @@ namespace WelraVan
             {
                 _bStateless = Stateless;
 
-                OpenSession(UserName, Password, CenSessionFileLocation, 0);
-                if (_bStateless == false)
+                if (OpenSession(UserName, Password, CenSessionFileLocation, 0) && _bStateless == false)
                 {
                     oASPNetSession.Add("MqSession", m_MqCenApp);
                 }
@@ -430,7 +432,7 @@ namespace WelraVan
                 conn.Close();
                 conn.Dispose();
             }
-            return scalar.ToString();
+            return MqCenUtils.IfNull(scalar);
         }
 
         private int IndexOfOccurence(string s, string match, int occurence)

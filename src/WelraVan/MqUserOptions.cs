@@ -36,29 +36,34 @@ namespace WelraVan
             oRecordset.LockType = LockTypeEnum.adLockOptimistic;
             oRecordset.CursorType = CursorTypeEnum.adOpenStatic;
             oConnection.Open(); //default connection settings.
-
-            oRecordset.Open(sql, oConnection);
-
-            //if the record is already there ...
-            if (!oRecordset.EOF)
+            try
             {
-                oRecordset.Fields["tValue"].Value = Value;
+                oRecordset.Open(sql, oConnection);
+
+                //if the record is already there ...
+                if (!oRecordset.EOF)
+                {
+                    oRecordset.Fields["tValue"].Value = Value;
+                }
+                else //if the record doesn't already exist add it
+                {
+                    oRecordset.AddNew(Type.Missing, Type.Missing);
+                    oRecordset.Fields["tValue"].Value = Value;
+                    oRecordset.Fields["nSetting"].Value = SettingID;
+                    oRecordset.Fields["nUserID"].Value = lUserID;
+
+                    //get the next user option id            
+                    MqDBTools404.CMQADOUtilities sqlUtils = new MqDBTools404.CMQADOUtilities();
+                    oRecordset.Fields["nID"].Value = sqlUtils.GetMaxID(ref oConnection, "tblOptions", "nID", null) + 1;
+                }
+
+                oRecordset.Update(Type.Missing, Type.Missing);
+                oRecordset.Close();
             }
-            else //if the record doesn't already exist add it
+            finally
             {
-                oRecordset.AddNew(Type.Missing, Type.Missing);
-                oRecordset.Fields["tValue"].Value = Value;
-                oRecordset.Fields["nSetting"].Value = SettingID;
-                oRecordset.Fields["nUserID"].Value = lUserID;
-
-                //get the next user option id            
-                MqDBTools404.CMQADOUtilities sqlUtils = new MqDBTools404.CMQADOUtilities();
-                oRecordset.Fields["nID"].Value = sqlUtils.GetMaxID(ref oConnection, "tblOptions", "nID", null) + 1;
+                oConnection.Close();
             }
-
-            oRecordset.Update(Type.Missing, Type.Missing);
-            oRecordset.Close();
-            oConnection.Close();
         }
 
         /// <summary>

@@ -9,6 +9,7 @@ namespace WelraVan
         private static IMqCenApp _CenApp = null;
         private static MqCensusSessionCore _CensusSession = null;
         private static GSuiteCredentials _GSuiteCredentials = null;
+        private static readonly object _Lock = new object();
 
         public static IMqCenApp CenApp
         {
@@ -33,9 +34,12 @@ namespace WelraVan
             bool _return = false;
             try
             {
-                if (SessionResources.CensusSession == null)
+                lock (_Lock)
                 {
-                    SessionResources.CensusSession = new MqCensusSessionCore(userName);
+                    if (!IsSessionOf(userName))
+                    {
+                        SessionResources.CensusSession = new MqCensusSessionCore(userName);
+                    }
                 }
 
                 _return = true;
@@ -53,10 +57,13 @@ namespace WelraVan
             bool _return = false;
             try
             {
-                if (SessionResources.CensusSession == null)
+                lock (_Lock)
                 {
-                    SessionResources.CensusSession = new MqCensusSessionCore();
-                    SessionResources.CensusSession.GetDesktopSessionAlreadyLoggedOn(userName, sCenInfoPath);
+                    if (!IsSessionOf(userName))
+                    {
+                        SessionResources.CensusSession = new MqCensusSessionCore();
+                        SessionResources.CensusSession.GetDesktopSessionAlreadyLoggedOn(userName, sCenInfoPath);
+                    }
                 }
 
                 _return = true;
@@ -67,6 +74,15 @@ namespace WelraVan
             }
 
             return _return;
+        }
+
+        /// <summary>
+        /// whether the kept session is signed in as that user
+        /// </summary>
+        private static bool IsSessionOf(string userName)
+        {
+            return SessionResources.CensusSession != null && SessionResources.CensusSession.CenSessionApp != null &&
+                   SessionResources.CensusSession.GetUserName() == userName;
         }
     }
 }

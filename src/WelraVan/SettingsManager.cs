@@ -59,7 +59,7 @@ namespace WelraVan
         {
             if (SessionResources.GSuiteCredentials == null)
             {
-                SessionResources.GSuiteCredentials = new GSuiteCredentials();
+                GSuiteCredentials oCredentials = new GSuiteCredentials();
 
                 if (_settingParameters.Count == 0) this.GetSettings();
 
@@ -68,13 +68,14 @@ namespace WelraVan
                     switch (_param.nId)
                     {
                         case 469:
-                            SessionResources.GSuiteCredentials.API_DirectoryCustomerId = _param.tValue;
+                            oCredentials.API_DirectoryCustomerId = _param.tValue;
                             break;
                         case 470:
-                            SessionResources.GSuiteCredentials.API_DirectoryKEY = _param.tValue;
+                            oCredentials.API_DirectoryKEY = _param.tValue;
                             break;
                     }
                 }
+                SessionResources.GSuiteCredentials = oCredentials;
             }
         }
     }

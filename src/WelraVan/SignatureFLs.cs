@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using MqUtilsNET;
 using System.Web;
 using System.Web.Security;
@@ -67,7 +68,7 @@ namespace WelraVan
             }
 
             // Add any signature parameters..
-            UnEncryptedSignature = UnEncryptedSignature + String.Join("", SignatureParams );
+            UnEncryptedSignature = UnEncryptedSignature + String.Join("", (SignatureParams as System.Collections.IEnumerable ?? new[] { SignatureParams }).Cast<object>());
 
             // Get date as a string
             DateTime CurrentTime = DateTime.Now;

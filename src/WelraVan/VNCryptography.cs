@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using MqUtilsNET;
 using System.Text;
 using System.Security.Cryptography;
@@ -11,6 +12,54 @@ namespace WelraVan
     /// 
     class VNCryptography
     {
+        /// <summary>
+        /// the file that holds this machine's secret key for tokens, made at random on first use;
+        /// servers that check each other's tokens share a copy of it
+        /// </summary>
+        private static readonly string KEY_FILE = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "WelraVan", "TokenKey");
+
+        private static byte[] m_aKey;
+
+        /// <summary>
+        /// calculates the HMAC-SHA256 of input, keyed with this machine's secret key
+        /// </summary>
+        public static string CalculateHMACHash(string input)
+        {
+            using (HMACSHA256 hmac = new HMACSHA256(GetKey()))
+            {
+                return BitConverter.ToString(hmac.ComputeHash(Encoding.UTF8.GetBytes(input))).Replace("-", "");
+            }
+        }
+
+        private static byte[] GetKey()
+        {
+            if (m_aKey == null)
+            {
+                if (!File.Exists(KEY_FILE))
+                {
+                    byte[] aKey = new byte[32];
+                    using (RandomNumberGenerator oRandom = RandomNumberGenerator.Create())
+                    {
+                        oRandom.GetBytes(aKey);
+                    }
+                    Directory.CreateDirectory(Path.GetDirectoryName(KEY_FILE));
+                    string sNewFile = KEY_FILE + "." + Guid.NewGuid().ToString("N");
+                    File.WriteAllBytes(sNewFile, aKey);
+                    try
+                    {
+                        File.Move(sNewFile, KEY_FILE);
+                    }
+                    catch (IOException)
+                    {
+                        // another process made the key first
+                        File.Delete(sNewFile);
+                    }
+                }
+                m_aKey = File.ReadAllBytes(KEY_FILE);
+            }
+            return m_aKey;
+        }
+
         /// <summary>
         /// calculates the md5 of input
         /// </summary>
@@ -35,8 +84,7 @@ namespace WelraVan
             }
             catch (Exception eX)
             {
-                MqEventLog.LogError(eX);
-                return input;
+                throw MqEventLog.LogError(eX);
             }
         }
     }

@@ -14,24 +14,23 @@ namespace WelraVan
         const string m_MQ_START_TAG = "<Mq:FieldVal>";
         const string m_MQ_CLOSING_TAG = "</Mq:FieldVal>";
 
-        StreamReader m_xmlFile;
+        string m_xmlPath;
         VNProject m_oVNProject;
 
         public VNDataTableToXML(string xmlPath, VNProject oVNProject)
         {
-            m_xmlFile = new StreamReader(xmlPath);
+            m_xmlPath = xmlPath;
             m_oVNProject = oVNProject;
         }
 
         /// <summary>
-        /// Reads the whole template file from the reader opened in the constructor, so a second
-        /// call on the same instance reads from the end and gets an empty template.
+        /// Reads the whole template file whose path the constructor was given.
         /// </summary>
         public string GenerateXML(System.Data.DataTable dtData, CMqSQLFieldCol oSQLFlds)
         {
             try
             {
-                string strXMLInputFieldNames = m_xmlFile.ReadToEnd();
+                string strXMLInputFieldNames = File.ReadAllText(m_xmlPath);
                 return GenerateXML(dtData, oSQLFlds, strXMLInputFieldNames);
             }
             catch (Exception ex)

@@ -173,8 +173,10 @@ namespace WelraVan
                 // different template is asked for.
                 if (m_strXMLPath != xmlTemplatePath)
                 {
-                    StreamReader xmlFile = new StreamReader(xmlTemplatePath);
-                    m_strXMLContent = xmlFile.ReadToEnd();
+                    using (StreamReader xmlFile = new StreamReader(xmlTemplatePath))
+                    {
+                        m_strXMLContent = xmlFile.ReadToEnd();
+                    }
                     m_strXMLPath = xmlTemplatePath;
                 }
                

@@ -35,7 +35,7 @@ namespace WelraVan {
                     string sExpires = DateTime.Now.AddHours(iHourDiff).ToString("yyyyMMddHH"); // hout precision
 
                     sTmpRefId += sExpires; // self-invalidate token after x hours
-                    sTmpRefId = VNCryptography.CalculateMD5Hash(sTmpRefId);
+                    sTmpRefId = VNCryptography.CalculateHMACHash(sTmpRefId);
                 }
 
                 return sTmpRefId;

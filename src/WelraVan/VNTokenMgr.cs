@@ -27,7 +27,7 @@ namespace WelraVan
                 string sSeed = "";
                 sSeed = VNWebUtils.GetServerVariable("REMOTE_ADDR", oRequest);
                 sSeed += DateTime.Now.AddMinutes((double) iMinDiff).ToString("yyyyMMddHHmm");
-                return VNCryptography.CalculateMD5Hash(sSeed);
+                return VNCryptography.CalculateHMACHash(sSeed);
             }
             catch (Exception eX)
             {

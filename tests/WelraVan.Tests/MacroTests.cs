@@ -32,6 +32,19 @@ namespace WelraVan.Tests
         }
 
         [Fact]
+        public void FieldWithoutRelationshipIsReadByTheRecordID()
+        {
+            MqCensusSessionCore oCore = Census.OpenHelpdesk();
+            oCore.CurrentProject.GetDataStore(VNProject.DataStoreType.cenDef).ExecuteQuery("UPDATE [tblFieldDefs] SET [nRelationship] = 0 WHERE [nID] = 3");
+            oCore.CloseProject();
+            oCore.OpenProject("Helpdesk");
+            BuiltInMacro oMacro = new BuiltInMacro();
+            oMacro.Init(oCore.CenSessionApp);
+
+            Assert.Equal(1, Expand(oMacro, "<Supervisor of:Originator>", 1));
+        }
+
+        [Fact]
         public void OtherMacroNamesAreNotBuiltIn()
         {
             BuiltInMacro oMacro = new BuiltInMacro();

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Web;
 using System.Web.Security;
+using System.Web.SessionState;
 using Xunit;
 
 namespace WelraVan.Tests
@@ -14,9 +15,9 @@ namespace WelraVan.Tests
             SessionResources.CensusSession = null;
         }
 
-        private static string Signature(int iMinutesAgo)
+        private static string Signature(int iMinutesAgo, string sParams = "")
         {
-            string sPlain = DateTime.Now.AddMinutes(-iMinutesAgo).ToString("yyyyMMddHHmm");
+            string sPlain = sParams + DateTime.Now.AddMinutes(-iMinutesAgo).ToString("yyyyMMddHHmm");
             string sEncrypted = new Mqsysutils40.CMqStringManipulation().MqEncrypt(ref sPlain);
             return FormsAuthentication.HashPasswordForStoringInConfigFile(sEncrypted, "MD5").ToLower();
         }
@@ -25,8 +26,11 @@ namespace WelraVan.Tests
         public void AspNetSessionIsSharedThroughTheSessionAndClosed()
         {
             string sSessionFile = Path.Combine(Census.CopyInstallation(), "census.xml");
+            HttpSessionState oSession = Census.StartAspNetRequest();
             MqCensusSessionCore oCore = new MqCensusSessionCore();
-            oCore.OpenSession("jsmith", "", sSessionFile, Census.StartAspNetRequest());
+            oCore.OpenSession("nobody", "", sSessionFile, oSession);
+            Assert.False(oCore.DoesSessionExist());
+            oCore.OpenSession("jsmith", "", sSessionFile, oSession);
 
             Assert.True(oCore.DoesSessionExist());
             MqCensusSessionCore oPage = new MqCensusSessionCore("jsmith");
@@ -50,6 +54,8 @@ namespace WelraVan.Tests
 
             Exception oEx = Assert.Throws<Exception>(() => new MqCensusSessionCore().OpenSession("mjones", Signature(5), null, sSessionFile));
             Assert.Equal("Signature invalid", oEx.Message);
+            Assert.True(MqSignature.VerifySignature(Signature(0, "ab"), null, true, true, new[] { "a", "b" }));
+            Assert.False(MqSignature.VerifySignature(Signature(0, "ab"), null, true, true, new[] { "a", "c" }));
         }
 
         [Fact]
@@ -90,8 +96,10 @@ namespace WelraVan.Tests
             Assert.True(SessionResources.GetDesktopSession("admin", sFolder));
             MqCensusSessionCore oShared = SessionResources.CensusSession;
             Assert.Equal("admin", oShared.GetUserName());
-            Assert.True(SessionResources.GetSession("jsmith"));
+            Assert.True(SessionResources.GetDesktopSession("admin", sFolder));
             Assert.Same(oShared, SessionResources.CensusSession);
+            Assert.True(SessionResources.GetSession("jsmith"));
+            Assert.NotSame(oShared, SessionResources.CensusSession);
         }
     }
 }

@@ -57,10 +57,13 @@ namespace WelraVan.Tests
             Assert.Equal(new[] { "My open issues", "Support load" }, oWidgets.Rows.Cast<DataRow>().Select(r => (string)r["tName"]));
         }
 
-        private static string TokenOf(int iUserID, string sEmail, int iHoursAgo)
+        /// <summary>
+        /// The token of that hour as VNPwdResetTokenMgr makes it with the key, or an MD5 of the same text without one.
+        /// </summary>
+        private static string TokenOf(int iUserID, string sEmail, int iHoursAgo, byte[] aKey)
         {
-            byte[] aPlain = Encoding.ASCII.GetBytes(iUserID + sEmail + DateTime.Now.AddHours(-iHoursAgo).ToString("yyyyMMddHH"));
-            return BitConverter.ToString(MD5.Create().ComputeHash(aPlain)).Replace("-", "");
+            byte[] aPlain = Encoding.UTF8.GetBytes(iUserID + sEmail + DateTime.Now.AddHours(-iHoursAgo).ToString("yyyyMMddHH"));
+            return BitConverter.ToString(aKey == null ? MD5.Create().ComputeHash(aPlain) : new HMACSHA256(aKey).ComputeHash(aPlain)).Replace("-", "");
         }
 
         [Fact]
@@ -69,12 +72,13 @@ namespace WelraVan.Tests
             MqCenX20.IMqCenApp oApp = Census.OpenHelpdesk().CenSessionApp;
 
             string sToken = VNPwdResetTokenMgr.Generate(2, oApp);
+            byte[] aKey = File.ReadAllBytes(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "WelraVan", "TokenKey"));
 
-            Assert.Equal(32, sToken.Length);
             Assert.True(VNPwdResetTokenMgr.Validate(sToken, 2, oApp));
             Assert.False(VNPwdResetTokenMgr.Validate(sToken, 3, oApp));
-            Assert.True(VNPwdResetTokenMgr.Validate(TokenOf(2, "jsmith@example.org", 24), 2, oApp));
-            Assert.False(VNPwdResetTokenMgr.Validate(TokenOf(2, "jsmith@example.org", 25), 2, oApp));
+            Assert.True(VNPwdResetTokenMgr.Validate(TokenOf(2, "jsmith@example.org", 24, aKey), 2, oApp));
+            Assert.False(VNPwdResetTokenMgr.Validate(TokenOf(2, "jsmith@example.org", 25, aKey), 2, oApp));
+            Assert.False(VNPwdResetTokenMgr.Validate(TokenOf(2, "jsmith@example.org", 0, null), 2, oApp));
             Assert.Equal("", VNPwdResetTokenMgr.Generate(99, oApp));
         }
 
