@@ -74,6 +74,7 @@ namespace WelraVan.Tests
             string sToken = VNPwdResetTokenMgr.Generate(2, oApp);
             byte[] aKey = File.ReadAllBytes(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "WelraVan", "TokenKey"));
 
+            Assert.Equal(64, sToken.Length);
             Assert.True(VNPwdResetTokenMgr.Validate(sToken, 2, oApp));
             Assert.False(VNPwdResetTokenMgr.Validate(sToken, 3, oApp));
             Assert.True(VNPwdResetTokenMgr.Validate(TokenOf(2, "jsmith@example.org", 24, aKey), 2, oApp));

@@ -21,6 +21,7 @@ namespace WelraVan.Tests
         {
             string sToken = new VNTokenMgr().Generate(RequestFrom("10.1.2.3"));
 
+            Assert.Equal(64, sToken.Length);
             Assert.True(VNTokenMgr.Validate(sToken, RequestFrom("10.1.2.3")));
             Assert.False(VNTokenMgr.Validate(sToken, RequestFrom("10.1.2.4")));
             Assert.False(VNTokenMgr.Validate("", RequestFrom("10.1.2.3")));
