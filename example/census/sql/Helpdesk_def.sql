@@ -9,7 +9,7 @@ INSERT INTO tblFieldDefs VALUES (4, 'nAssignedTo', 'tblDts', 'Assigned To', 1, 3
 INSERT INTO tblFieldDefs VALUES (5, 'tStatus', 'tblDts', 'Status', 1, 32, '', '');
 INSERT INTO tblFieldDefs VALUES (6, 'tShowInSummary', 'tblDts', 'tShowInSummary', 1, 32, '', '');
 
--- issue 6: stored queries, one row per condition (nID the query), and the accessible-context fields
+-- Stored queries, one row per condition (nID the query), and the accessible-context fields
 CREATE TABLE tblSystemQueries (nID int, nRow int, tCaption text, nDefaultSort int, nDefaultLayout int, tName text, tTest text,
                                tValue text, tAndOr text, nLevel int, nParent int, nChild int, nBrother int, nDtsFieldID int,
                                nValueType int);
@@ -21,11 +21,11 @@ INSERT INTO tblFieldDefs (nID, tColumn, tTable, tGlobalID, nRelationship, nTable
 INSERT INTO tblFieldDefs (nID, tColumn, tTable, tGlobalID, nRelationship, nTableDS, tWhere, tChoices) VALUES (21, 'Department', 'tblDts', 'Department', 1, 32, '', '');
 INSERT INTO tblFieldDefs (nID, tColumn, tTable, tGlobalID, nRelationship, nTableDS, tWhere, tChoices) VALUES (22, 'Organization', 'tblDts', 'Organization', 1, 32, '', '');
 
--- issue 7: the fields of the notes sub-record table (relationship 2)
+-- The fields of the notes sub-record table (relationship 2)
 INSERT INTO tblFieldDefs (nID, tColumn, tTable, tGlobalID, nRelationship, nTableDS, tWhere, tChoices) VALUES (30, 'tNote', 'tblNotes', 'Notes', 2, 32, '', '');
 INSERT INTO tblFieldDefs (nID, tColumn, tTable, tGlobalID, nRelationship, nTableDS, tWhere, tChoices) VALUES (31, 'tAuthor', 'tblNotes', 'Note Author', 2, 32, '', '');
 
--- issue 8: the fields of the attachments table; the main attachments field's Where is the category
+-- The fields of the attachments table; the main attachments field's Where is the category
 INSERT INTO tblFieldDefs (nID, tColumn, tTable, tGlobalID, nRelationship, nTableDS, tWhere, tChoices) VALUES (40, 'tName', 'tblAttachments', 'Attachments', 2, 32, '2', '');
 INSERT INTO tblFieldDefs (nID, tColumn, tTable, tGlobalID, nRelationship, nTableDS, tWhere, tChoices) VALUES (41, 'nID', 'tblAttachments', 'Attachment - ID', 2, 32, '', '');
 INSERT INTO tblFieldDefs (nID, tColumn, tTable, tGlobalID, nRelationship, nTableDS, tWhere, tChoices) VALUES (42, 'tURL', 'tblAttachments', 'Attachment - URL', 2, 32, '', '');
@@ -33,5 +33,5 @@ INSERT INTO tblFieldDefs (nID, tColumn, tTable, tGlobalID, nRelationship, nTable
 INSERT INTO tblFieldDefs (nID, tColumn, tTable, tGlobalID, nRelationship, nTableDS, tWhere, tChoices) VALUES (44, 'tAdded', 'tblAttachments', 'Attachment - Added Date', 2, 32, '', '');
 INSERT INTO tblFieldDefs (nID, tColumn, tTable, tGlobalID, nRelationship, nTableDS, tWhere, tChoices) VALUES (45, 'nCategory', 'tblAttachments', 'Attachment - Category', 2, 32, '', '');
 
--- issue 10: the choice field nPriority of tblDts
+-- The choice field nPriority of tblDts
 INSERT INTO tblFieldDefs (nID, tColumn, tTable, tGlobalID, nRelationship, nTableDS, tWhere, tChoices) VALUES (1000, 'nPriority', 'tblDts', 'Priority', 1, 32, '', '1=High;2=Medium;3=Low');

@@ -6,7 +6,7 @@ CREATE TABLE tblSettings (nID int PRIMARY KEY, tName text, tValue text, tDescrip
 INSERT INTO tblSettings VALUES (469, 'API_DirectoryCustomerId', 'C0123abcd', 'Directory customer ID', '', 1);
 INSERT INTO tblSettings VALUES (470, 'API_DirectoryKEY', 'key-470', 'Directory key', '', 1);
 
--- issue 9: unique user names (MqFormula): patterns by condition, default e-mail formula in settings
+-- Unique user names (MqFormula): patterns by condition, default e-mail formula in settings
 CREATE TABLE tblFormulas (nID int PRIMARY KEY, tCondition text, tFormula text, tFormulaReplace text);
 INSERT INTO tblFormulas (nID, tCondition, tFormula, tFormulaReplace) VALUES (900, 'UserName', '^(\w{1})\w*\s+(\w+)$', '$1$2');
 INSERT INTO tblFormulas (nID, tCondition, tFormula, tFormulaReplace) VALUES (901, 'Broken', '^(\w+)$;^(\w+)\s', '$1');

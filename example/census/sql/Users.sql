@@ -16,11 +16,11 @@ INSERT INTO tblGroupMembership VALUES (3, 2);
 
 CREATE TABLE tblOptions (nID int PRIMARY KEY, nUserID int, nSetting int, tValue text);
 
--- issue 9: names and e-mail addresses that MqFormula finds taken
+-- Names and e-mail addresses that MqFormula finds taken
 INSERT INTO tblUser (nID, tUserName, tEmailName) VALUES (900, 'JoSmith', 'josmith@example.org');
 INSERT INTO tblUser (nID, tUserName, tEmailName) VALUES (901, 'josmith1', NULL);
 
--- issue 10: widgets and the security stand-in's access table (nTableTypeID 22 = widget; a user or a group)
+-- Widgets and the security stand-in's access table (nTableTypeID 22 = widget; a user or a group)
 CREATE TABLE tblWidget (nID int PRIMARY KEY, tName text);
 INSERT INTO tblWidget VALUES (1000, 'My open issues');
 INSERT INTO tblWidget VALUES (1001, 'Support load');
