@@ -189,9 +189,9 @@ namespace WelraVan
             get { return ""; }
         }
 
-        Object _CMqMacro.Expand(ref Int32 i, ref CMqExpression s, ref Recordset @as)
+        Object _CMqMacro.Expand(ref Int32 iDtsRecordID, ref CMqExpression oExpression, ref Recordset recRevisionHistory)
         {
-            return this.Expand( ref i, ref s, ref @as);
+            return this.Expand( ref iDtsRecordID, ref oExpression, ref recRevisionHistory);
         }
     }
 }

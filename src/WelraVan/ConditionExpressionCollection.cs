@@ -212,15 +212,15 @@ namespace WelraVan
             string sPrint = "";
             Array iRows = (Array)this.m_oExprCol.Keys();
             int i;
-            ConditionExpression oInCol = new ConditionExpression();
+            ConditionExpression oCondExpr = new ConditionExpression();
 
             for (i = 0; i < (iRows.GetLength(0)); i++)
             {
 
-                oInCol.Copy(this.m_oExprCol[(int)iRows.GetValue(i)]);
+                oCondExpr.Copy(this.m_oExprCol[(int)iRows.GetValue(i)]);
 
 
-                sPrint = sPrint + oInCol.Print() + "\n";
+                sPrint = sPrint + oCondExpr.Print() + "\n";
             }
             return sPrint;
         }

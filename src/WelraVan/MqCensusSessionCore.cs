@@ -214,11 +214,11 @@ namespace WelraVan
                 _sSessionInfoFile = CenSessionFileLocation;
             }
 
-            MqCenX20.CMqCensusSession MqCenApp = new MqCenX20.CMqCensusSession();
+            MqCenX20.CMqCensusSession oCenApp = new MqCenX20.CMqCensusSession();
 
-            MqCenApp.LogonType = (int) WelraVanInt.CENSUS_LOGON.CENSUS_LOGON_FROM_ASP;
+            oCenApp.LogonType = (int) WelraVanInt.CENSUS_LOGON.CENSUS_LOGON_FROM_ASP;
 
-            m_MqCenApp = MqCenApp;
+            m_MqCenApp = oCenApp;
 
             object oCenSessionFileLocation = _sSessionInfoFile;
 
@@ -270,8 +270,8 @@ namespace WelraVan
                 _sPassword = Password;
                 _sSessionInfoFile = CenSessionFileLocation;
 
-                MqCenX20.CMqCensusSession MqCenApp = new MqCenX20.CMqCensusSession();
-                m_MqCenApp = MqCenApp;
+                MqCenX20.CMqCensusSession oCenApp = new MqCenX20.CMqCensusSession();
+                m_MqCenApp = oCenApp;
 
                 object oCenSessionFileLocation = _sSessionInfoFile;
 
@@ -281,7 +281,7 @@ namespace WelraVan
 
                 if (iLogonType > 0)
                 {
-                    MqCenApp.LogonType = iLogonType;
+                    oCenApp.LogonType = iLogonType;
                 }
                 bRetVal = m_MqCenApp.OpenSession(ref _sUserName, ref _sPassword, ref oCenSessionFileLocation, ref _sRegistryProfile);
 

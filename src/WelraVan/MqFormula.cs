@@ -127,10 +127,10 @@ namespace WelraVan
 		public string ResolveFormula(string strInfo)
 		{
 			Patterns[] arrPatternsTemp		=	null;
-			string arrInfoTemp				=	string.Empty;
+			string strCandidate				=	string.Empty;
 			string strFormula				=	string.Empty;
 			string strPatternTemp			=	string.Empty;
-			Regex strRegex;
+			Regex oRegex;
 			int i							=	0;
 			string strReturnTemp			=	string.Empty;
 			/// Number to check for uniqueness before returning any false value
@@ -146,15 +146,15 @@ namespace WelraVan
 			{	
 				foreach(Patterns pattern in arrPatternsTemp)
 				{
-					strRegex		= new	Regex(pattern.Pattern);
+					oRegex		= new	Regex(pattern.Pattern);
 					// Candidates are lower-cased before the uniqueness check and on return.
-					arrInfoTemp		= strRegex.Replace(strInfo, pattern.PatternReplace).ToLower();
+					strCandidate		= oRegex.Replace(strInfo, pattern.PatternReplace).ToLower();
 	
-					if ( !ExistsInDatabase(arrInfoTemp) ) break;
-					strReturnTemp = arrInfoTemp;
-					arrInfoTemp = "";
+					if ( !ExistsInDatabase(strCandidate) ) break;
+					strReturnTemp = strCandidate;
+					strCandidate = "";
 
-					if ( arrInfoTemp.Equals(""))
+					if ( strCandidate.Equals(""))
 					{	
 						// Widens a "{n}" quantifier from 2 up to the length of the first run of
 						// letters, so longer prefixes are tried.
@@ -162,24 +162,24 @@ namespace WelraVan
 						{
 							if (Regex.Match(pattern.Pattern, @"{\d}").Success)
 							{
-								strRegex		= new Regex(@"{\d}");
-								strPatternTemp	= strRegex.Replace(pattern.Pattern,"{" + j.ToString() + "}" );
-								strRegex		= new Regex(strPatternTemp, RegexOptions.IgnoreCase);
-								arrInfoTemp		= strRegex.Replace(strInfo, pattern.PatternReplace ).ToLower();
+								oRegex		= new Regex(@"{\d}");
+								strPatternTemp	= oRegex.Replace(pattern.Pattern,"{" + j.ToString() + "}" );
+								oRegex		= new Regex(strPatternTemp, RegexOptions.IgnoreCase);
+								strCandidate		= oRegex.Replace(strInfo, pattern.PatternReplace ).ToLower();
 
-								if ( !ExistsInDatabase(arrInfoTemp, out i) ) break;
-								strReturnTemp = arrInfoTemp;
-								arrInfoTemp = "";
+								if ( !ExistsInDatabase(strCandidate, out i) ) break;
+								strReturnTemp = strCandidate;
+								strCandidate = "";
 							}
 						}
 					}
 
-					if ( !arrInfoTemp.Equals("") ) break;	
+					if ( !strCandidate.Equals("") ) break;	
 				}
 
-				if ( arrInfoTemp.Equals(""))
+				if ( strCandidate.Equals(""))
 				{
-					arrInfoTemp		=	strReturnTemp;
+					strCandidate		=	strReturnTemp;
 					// Steps back one because the loop increments before building, so the first
 					// serial tried equals the last count found.
 					if ( i > 0 ) i--;
@@ -188,17 +188,17 @@ namespace WelraVan
 						i++;
 						if ( ( strReturnTemp.IndexOf('@') > 0 ) && ( this.IsEmail ) )			// Means it is an email field
 						{
-							arrInfoTemp = strReturnTemp.Replace(Convert.ToString('@'),string.Concat(i.ToString(),Convert.ToString('@')));
+							strCandidate = strReturnTemp.Replace(Convert.ToString('@'),string.Concat(i.ToString(),Convert.ToString('@')));
 						}
 						else
 						{
-							arrInfoTemp = strReturnTemp + i.ToString();
+							strCandidate = strReturnTemp + i.ToString();
 						}
-					} while (ExistsInDatabase(arrInfoTemp) && i <= MaxLimit );
+					} while (ExistsInDatabase(strCandidate) && i <= MaxLimit );
 				}
 			}
 
-			return arrInfoTemp;
+			return strCandidate;
 		}
 		#endregion
 

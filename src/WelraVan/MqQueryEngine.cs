@@ -137,9 +137,9 @@ namespace WelraVan
 			{
 				int[] flds = FieldIDs;
 
-				var oZQuery = new VNQuery();
-				oZQuery.m_dbDef = m_oVNProject.GetDataStore(VNProject.DataStoreType.cenDef);
-				oZQuery.ID = iQueryID;
+				var oQuery = new VNQuery();
+				oQuery.m_dbDef = m_oVNProject.GetDataStore(VNProject.DataStoreType.cenDef);
+				oQuery.ID = iQueryID;
 
 				var oSQLEngine = new MqSQL10.CMqSQLEngine();
 				oSQLEngine.Initialize(
@@ -151,16 +151,16 @@ namespace WelraVan
 				var oFldMgr			= new Mqsysutils40.CMqArrayMgr();
 				// The FROM clause must also cover fields used only in the conditions, so they are
 				// joined with the selected fields before GetFrom.
-				var oCondFlds		= oFldMgr.Concatenate(flds, ((MqCenInt.IMqCondExpressionCol)oZQuery.Expressions).GetFieldsOfType(3));
+				var oCondFlds		= oFldMgr.Concatenate(flds, ((MqCenInt.IMqCondExpressionCol)oQuery.Expressions).GetFieldsOfType(3));
                 
 				var oMqSQLStatement	= new MqSQL10.CMqSQLStatement();
 				oMqSQLStatement.FromClause = oSQLEngine.GetFrom(oCondFlds);
 
 				object fldsColl = flds;
-                string temp = oSQLEngine.GetSelect(ref fldsColl);
-                oMqSQLStatement.SelectClause = GetSelectClause(temp, queryStyle);
+                string sSelect = oSQLEngine.GetSelect(ref fldsColl);
+                oMqSQLStatement.SelectClause = GetSelectClause(sSelect, queryStyle);
 
-                object oExpressions = oZQuery.Expressions;
+                object oExpressions = oQuery.Expressions;
                 int iWhereOptions = 0;
                 Recordset oWhereRecordset = null;
                 oMqSQLStatement.WhereClause = oSQLEngine.GetWhere(ref oExpressions, ref iWhereOptions, ref oWhereRecordset);
@@ -191,7 +191,7 @@ namespace WelraVan
                 {
                     // The GROUP BY is appended after the full SQL so it follows the WHERE clause;
                     // it uses the raw select text, not the COUNT clause.
-                    sSQL += GetGroupByClause(temp);
+                    sSQL += GetGroupByClause(sSelect);
                 }
 			}
 			else  // Custom query

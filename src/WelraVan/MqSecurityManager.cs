@@ -34,21 +34,21 @@ namespace WelraVan
                     break;
             }
 
-            string tableName = "";
+            string tableAlias = "";
             IMqSecurityMgr securityMgr = new MqCenX20.CMqSecurityMgr();
 
             // The session must be made active before the security manager is initialized with it.
             this._mqCensusSessionCore.UseActiveSession();
             securityMgr.Initialize(this._mqCensusSessionCore.Session, this._mqCensusSessionCore.GetUsersDataStore().MQDataStore);
 
-            string sOrigin = "";
-            string sRes = "";
-            // tableName comes back by reference and becomes the alias in the returned SELECT, so
+            string sObjectTableName = "";
+            string sSecurityTableName = "";
+            // tableAlias comes back by reference and becomes the alias in the returned SELECT, so
             // the WHERE text and the alias refer to the same name.
-            string sqlStatement = securityMgr.GetAvailableObjectsWhere(strObjectID, TableID, false, ref tableName, ref sOrigin, "nID", ref sRes);
+            string whereClause = securityMgr.GetAvailableObjectsWhere(strObjectID, TableID, false, ref tableAlias, ref sObjectTableName, "nID", ref sSecurityTableName);
             String strRet = "SELECT * FROM [{0}] AS {1} WHERE {2}";
             // Example for Widget: "SELECT * FROM [tblWidget] AS <alias> WHERE <condition>".
-            strRet = String.Format(strRet, strAvailTable, tableName, sqlStatement);
+            strRet = String.Format(strRet, strAvailTable, tableAlias, whereClause);
             return strRet;
         }
 			

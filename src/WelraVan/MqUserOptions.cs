@@ -10,9 +10,9 @@ namespace WelraVan
     {
         MqCensusSessionCore _mqCensusSessionCore;
         
-        public MqUserOptions(MqCensusSessionCore mqCensusHelper)
+        public MqUserOptions(MqCensusSessionCore mqCensusSessionCore)
         {
-            _mqCensusSessionCore = mqCensusHelper;
+            _mqCensusSessionCore = mqCensusSessionCore;
         }
 
         #region public methods

@@ -14,7 +14,7 @@ namespace WelraVan
     /// </summary>
     public class SettingsManager
     {
-        private VNProject _projectManager;
+        private VNProject _project;
         private IMqCenApp m_oCenApp;
         private List<SettingParameter> _settingParameters;
 
@@ -24,7 +24,7 @@ namespace WelraVan
             {
                 _settingParameters = new List<SettingParameter>();
                 m_oCenApp = oCenApp;
-                _projectManager = new VNProject(m_oCenApp.CurrentProject, new MqCensusSessionCore());
+                _project = new VNProject(m_oCenApp.CurrentProject, new MqCensusSessionCore());
             }
             catch (Exception ex)
             {
@@ -38,7 +38,7 @@ namespace WelraVan
             _sbSql.Append(@"SELECT * ");
             _sbSql.Append(@" FROM [Licenses_mdb].[dbo].[tblSettings] ");
 
-            using (DataSet _ds = _projectManager.ExecuteQuery(_sbSql.ToString()))
+            using (DataSet _ds = _project.ExecuteQuery(_sbSql.ToString()))
             {
                 foreach (DataRow _dr in _ds.Tables[0].Rows)
                 {

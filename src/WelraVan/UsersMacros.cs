@@ -29,12 +29,12 @@ namespace WelraVan
         /// </summary>
         public static int FirstWithJobTitle(MqCensusSessionCore oCenSess, string sJobTitleName)
         {
-            int iAzID = 0;
+            int iUserID = 0;
             UserAccountCollection oUserAcctCollection = new UserAccountCollection(oCenSess);
             UserAccount oUserAccount = oUserAcctCollection.FirstWithJobTitle(sJobTitleName);
             if (oUserAccount != null)
-                iAzID = oUserAccount.GetID;
-            return iAzID;
+                iUserID = oUserAccount.GetID;
+            return iUserID;
         }
     }
 }

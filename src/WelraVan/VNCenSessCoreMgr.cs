@@ -37,9 +37,9 @@ namespace WelraVan
                         if (oApp != null) {
                             string sProjectName = VNWebViewURL.GetProjNameFromPath(oRequest);
                             MqEventLog.LogInformation("GetAuthorizedSession sProjectName=" + sProjectName, MqEventLog.EventLogLevel.cenLogDetailedDebug);
-                            object nameParem = (object)sProjectName;
+                            object oProjectName = (object)sProjectName;
                             Boolean forceLoad = false;
-                            oApp.OpenProject(ref nameParem, ref forceLoad);
+                            oApp.OpenProject(ref oProjectName, ref forceLoad);
                         }
                     }
 

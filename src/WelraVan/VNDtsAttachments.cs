@@ -31,24 +31,24 @@ namespace WelraVan
 
         }
         string m_strUploadedFilesRoot = "";
-        MqCensusSessionCore m_oVNCenApp;
+        MqCensusSessionCore m_oCenSession;
         VNProject m_oVNProject;
         CMqField m_oMainAttachmentsFld;
         string m_strXMLPath = "";
         string m_strXMLContent="";
 
-        public VNDtsAttachments(MqCensusSessionCore oVNCenApp, VNProject oVNProject, CMqField oMainAttachmentsFld)
+        public VNDtsAttachments(MqCensusSessionCore oCenSession, VNProject oVNProject, CMqField oMainAttachmentsFld)
         {
-            Initialize(oVNCenApp, oVNProject, oMainAttachmentsFld);
+            Initialize(oCenSession, oVNProject, oMainAttachmentsFld);
         }
 
         public VNDtsAttachments()
         {
         }
 
-        private void Initialize(MqCensusSessionCore oVNCenApp, VNProject oVNProject, CMqField oMainAttachmentsFld)
+        private void Initialize(MqCensusSessionCore oCenSession, VNProject oVNProject, CMqField oMainAttachmentsFld)
         {
-            m_oVNCenApp = oVNCenApp;
+            m_oCenSession = oCenSession;
             m_oVNProject = oVNProject;
             m_oMainAttachmentsFld = oMainAttachmentsFld;
         }
@@ -85,12 +85,12 @@ namespace WelraVan
                 bool bIsSuccessful = false;
 
                 //Create a sub record
-                CMqSubRecord oSElRec = new CMqSubRecord();
+                CMqSubRecord oSubRec = new CMqSubRecord();
 
                 //Initialize temporary sub record for attachments
                 MqEventLog.LogInformation("Adding attachment to parent " + m_iParentID.ToString(), MqEventLog.EventLogLevel.Verbose);
-                IMqCenApp oIMqCenApp = (IMqCenApp)m_oVNCenApp.Session; 
-                oSElRec.Init(m_iParentID, m_oMainAttachmentsFld, oIMqCenApp, m_oVNProject.MqProject, m_oVNProject.MqProject.Fields, (MqCenInt.IMqSecurityContext)oIMqCenApp.Authenticator);
+                IMqCenApp oIMqCenApp = (IMqCenApp)m_oCenSession.Session; 
+                oSubRec.Init(m_iParentID, m_oMainAttachmentsFld, oIMqCenApp, m_oVNProject.MqProject, m_oVNProject.MqProject.Fields, (MqCenInt.IMqSecurityContext)oIMqCenApp.Authenticator);
 
                 //set the category
                 oAttachmentToAdd.Category = GetAttachmentCategory();
@@ -100,7 +100,7 @@ namespace WelraVan
                 string strInsert = oAttachmentToAdd.GetQueryString();
 
                 //Add the element
-                if (oSElRec.@Add(strInsert, null, 0, false) > 0)
+                if (oSubRec.@Add(strInsert, null, 0, false) > 0)
                 {
                     bIsSuccessful = true;
                 }
@@ -132,15 +132,15 @@ namespace WelraVan
                                           m_iParentID.ToString(), MqEventLog.EventLogLevel.Verbose);
 
                 //Create a new sub record to remove the attachment.
-                CMqSubRecord oSElRec = new CMqSubRecord();
+                CMqSubRecord oSubRec = new CMqSubRecord();
 
-                IMqCenApp oIMqCenApp = (IMqCenApp)m_oVNCenApp.Session;
+                IMqCenApp oIMqCenApp = (IMqCenApp)m_oCenSession.Session;
 
-                oSElRec.Init(m_iParentID, m_oMainAttachmentsFld, oIMqCenApp,
+                oSubRec.Init(m_iParentID, m_oMainAttachmentsFld, oIMqCenApp,
                                 m_oVNProject.MqProject, m_oVNProject.MqProject.Fields,
                                 (MqCenInt.IMqSecurityContext)oIMqCenApp.Authenticator);
 
-                if (oSElRec.DELETE(iAttachmentID))
+                if (oSubRec.DELETE(iAttachmentID))
                 {
                     bIsSuccessful = true;
                 }

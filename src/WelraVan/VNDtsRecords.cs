@@ -14,18 +14,18 @@ namespace WelraVan
     public class VNDtsRecords
     {
         private MqCensusSessionCore m_CenSession = null;
-        private VNProject m_oVITProject = null;
+        private VNProject m_oProject = null;
         private readonly string FLD_ID = "nID";
 
         /// <summary>
         /// Constructor
         /// </summary>
         /// <param name="oCenApp"></param>
-        /// <param name="oVITProject"></param>
-        public VNDtsRecords(IMqCenApp oCenApp, VNProject oVITProject)
+        /// <param name="oProject"></param>
+        public VNDtsRecords(IMqCenApp oCenApp, VNProject oProject)
         {
             m_CenSession = new MqCensusSessionCore(oCenApp);
-            m_oVITProject = oVITProject;
+            m_oProject = oProject;
         }
 
         /// <summary>
@@ -36,9 +36,9 @@ namespace WelraVan
         /// <returns>true</returns>
         public bool Copy(string sWhereMeetConditions, string sDefaultValues)
         {
-            if (m_oVITProject != null)
+            if (m_oProject != null)
             {
-                IMqERecordsMgr _records = (IMqERecordsMgr)m_oVITProject.MqProject.Record;
+                IMqERecordsMgr _records = (IMqERecordsMgr)m_oProject.MqProject.Record;
 
                 int[] _ids = GetIDs(sWhereMeetConditions);
 
@@ -58,12 +58,12 @@ namespace WelraVan
         /// <returns></returns>
         public int[] GetIDs(string sWhereMeetConditions)
         {
-            VNFieldCollection _fields = new VNFieldCollection(m_oVITProject.MqProject.Fields);
+            VNFieldCollection _fields = new VNFieldCollection(m_oProject.MqProject.Fields);
             CMqField _oField = _fields.GetField(FLD_ID, TableRelationshipType.trtAny);
 
             string sCommandSQL = @"SELECT [" + _oField.FieldName + "] FROM [" + _oField.TableName + "] WHERE " + sWhereMeetConditions;
 
-            DataSet _oDataSet = m_oVITProject.ExecuteQuery(sCommandSQL);
+            DataSet _oDataSet = m_oProject.ExecuteQuery(sCommandSQL);
 
             List<int> _ids = new List<int>();
 

@@ -44,8 +44,8 @@ namespace WelraVan
             {
                 if (p.ProjectID == iProjectID)
                 {
-                	_IMqCenApp t = m_oCenSess.CenSessionApp;
-                    p.InitializeProject(ref t);
+                	_IMqCenApp oCenApp = m_oCenSess.CenSessionApp;
+                    p.InitializeProject(ref oCenApp);
                     bool bUseTransactions = false;
                     p.OpenProject(ref oConn, ref bClosing, ref bUseTransactions);
 

@@ -21,11 +21,11 @@ namespace WelraVan {
             {
                 string sTmpRefId = "";
 
-                CMqUserMgr m_oUserMgr = new CMqUserMgr();
-                object oCenAppAny = oCenApp.CurrentProject.GetAllDataStores();
-                m_oUserMgr.InitializeEx(ref oCenAppAny);
+                CMqUserMgr oUserMgr = new CMqUserMgr();
+                object oDataStores = oCenApp.CurrentProject.GetAllDataStores();
+                oUserMgr.InitializeEx(ref oDataStores);
 
-                Recordset oRS = m_oUserMgr.GetUserInfoByID(ref iUserID);
+                Recordset oRS = oUserMgr.GetUserInfoByID(ref iUserID);
                 if (!oRS.EOF)
                 {
                     sTmpRefId = iUserID + MqCenUtils.IfNull(oRS.Fields["tEmailName"]);

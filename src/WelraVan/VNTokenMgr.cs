@@ -47,8 +47,8 @@ namespace WelraVan
             {
                 if (sToken != "")
                 {
-                    string[] table = GetPossibleTokens(oRequest);
-                    if (table.Contains(sToken))
+                    string[] aryPossibleTokens = GetPossibleTokens(oRequest);
+                    if (aryPossibleTokens.Contains(sToken))
                     {
                         return true;
                     }

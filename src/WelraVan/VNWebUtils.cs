@@ -71,8 +71,8 @@ namespace WelraVan
         {
             try
             {
-                IReadCookie oCkCek = (IReadCookie)oRequest.Cookies[sVariable];
-                return oCkCek[new ErrorWrapper(-2147352572)].ToString();
+                IReadCookie oCookie = (IReadCookie)oRequest.Cookies[sVariable];
+                return oCookie[new ErrorWrapper(-2147352572)].ToString();
             }
             catch (Exception oEx)
             {
