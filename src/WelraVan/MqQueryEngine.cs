@@ -170,7 +170,7 @@ namespace WelraVan
 				    String showInSummaryFilterStatement = "[tblDts].tShowInSummary = '-1'";
 				    // Projects with template 8 keep the summary flag on the user table instead of
 				    // the detail table.
-				    if (_mqCensusCoreSession.CurrentProject.MqProject.TemplateID == 8)
+				    if (_mqCensusCoreSession.CurrentProject.MqProject.TemplateID == (int)ProjTemplate.Users)
 				    {
                         showInSummaryFilterStatement = "[tblUser].tShowInSummary = '-1'";
 				    }

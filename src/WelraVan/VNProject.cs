@@ -117,7 +117,7 @@ namespace WelraVan
             get
             {
                 string result = "tblDts";
-                if (TemplateID == 8)
+                if (TemplateID == (int)ProjTemplate.Users)
                 {
                     result = VNUser.TBL_USER;
                 }

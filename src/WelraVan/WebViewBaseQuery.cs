@@ -145,7 +145,7 @@ namespace WelraVan
                 oCondExprShow1.Parent = 0;
                 oCondExprShow1.Level = 0;
                 oCondExprShow1.Child = 1;
-                oCondExprShow1.Brother = 2;
+                oCondExprShow1.Brother = SECOND_ROW;
 
                 oCondCol.AddExternal(oCondExprShow1);
 
@@ -164,9 +164,9 @@ namespace WelraVan
                 oCondExprShow2.Value = VNString.SurroundSingleQuote(VNQuery.GetShowInSummaryListEntry(m_oSessionContext));
                 oCondExprShow2.AndOr = "AND";
                 oCondExprShow2.Row = SECOND_ROW;
-                oCondExprShow2.Parent = 1;
+                oCondExprShow2.Parent = FIRST_ROW;
                 oCondExprShow2.Level = 1;
-                oCondExprShow2.Brother = 1;
+                oCondExprShow2.Brother = FIRST_ROW;
 
                 oCondCol.AddExternal(oCondExprShow2);
 
@@ -239,7 +239,7 @@ namespace WelraVan
 
             ConditionExpressionCollection oCondExprCol = new ConditionExpressionCollection();
             oCondExprCol.Init(oAccessibleCondition);
-            oCondExprCol.InsertAndInParentheses(oAccessibleDepartCondition, 1);
+            oCondExprCol.InsertAndInParentheses(oAccessibleDepartCondition, FIRST_ROW);
             MqEventLog.LogInformation(oCondExprCol.Print(), MqEventLog.EventLogLevel.Debugging);
 
             return oAccessibleCondition;
