@@ -285,13 +285,6 @@ namespace MqCenX20
         }
     }
 
-    /// <summary>
-    /// Census settings object; WelraVan only creates it.
-    /// </summary>
-    public class CMqSetting
-    {
-    }
-
     [ComImport, Guid("4D2B7A61-3C1E-4F0A-9B8E-2E5B0C7D9A14")]
     public interface IMqRecordsMgr : _IMqRecordsMgr
     {

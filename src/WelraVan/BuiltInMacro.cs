@@ -31,10 +31,7 @@ namespace WelraVan
 
         public BuiltInMacro()
         {
-            string sPattern;
-            sPattern = @"<(.+):(.*)>";
-
-            m_RegExp = new Regex(sPattern);
+            m_RegExp = new Regex(@"<(.+):(.*)>");
         }
 
         public void Init(object oCenApp)
@@ -44,11 +41,7 @@ namespace WelraVan
 
         public bool IsBuiltInMacro(string sFullMacroName)
         {
-            bool bRetVal = false;
-
-            bRetVal = ParseFullMacro(sFullMacroName);
-
-            return bRetVal;
+            return ParseFullMacro(sFullMacroName);
         }
 
         //This will parse a full macro name into a macro name and argument.

@@ -24,11 +24,8 @@ namespace WelraVan
 
         public void InsertAndInParentheses(IMqCondExpressionCol oExprColToInsert, int iParentRow)
         {
-            IMqCondExpression oParent;
-
             if (m_oExprCol.Exists(iParentRow))
             {
-                oParent = m_oExprCol[iParentRow];
                 this.InsertRows(oExprColToInsert, iParentRow, true);
             }
             else

@@ -265,7 +265,6 @@ namespace WelraVan
         {
             try
             {
-                bool bRetVal = false;
                 _sUserName = UserName;
                 _sPassword = Password;
                 _sSessionInfoFile = CenSessionFileLocation;
@@ -283,9 +282,7 @@ namespace WelraVan
                 {
                     oCenApp.LogonType = iLogonType;
                 }
-                bRetVal = m_MqCenApp.OpenSession(ref _sUserName, ref _sPassword, ref oCenSessionFileLocation, ref _sRegistryProfile);
-
-                return bRetVal;
+                return m_MqCenApp.OpenSession(ref _sUserName, ref _sPassword, ref oCenSessionFileLocation, ref _sRegistryProfile);
             }
             catch (System.Exception eX)
             {
@@ -331,8 +328,7 @@ namespace WelraVan
         {
             object oProjName = ProjectName;
             _bServerFiles = true;
-            MqCenX20.CMqProject pProj = null;
-            pProj = m_MqCenApp.OpenProject(ref oProjName, ref _bServerFiles);
+            MqCenX20.CMqProject pProj = m_MqCenApp.OpenProject(ref oProjName, ref _bServerFiles);
             _oCurrentProject = new VNProject(pProj,this);
             return _oCurrentProject;
 

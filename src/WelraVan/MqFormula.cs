@@ -205,16 +205,11 @@ namespace WelraVan
 		#region Private functions
 		private Patterns[] GetDefaultPattern(int intSettingPatternID, int intSettingPatternReplaceID)
 		{
-			MqCenX20.CMqSetting oSetting			=	new MqCenX20.CMqSetting();
-			Patterns[] arrPatternsTemp = null;
-		
 			if ( intSettingPatternID.Equals(0) || intSettingPatternReplaceID.Equals(0))
 				throw new Exception(MSG_EMPTY_SETTINGS_PATTERN_ID);
 
-			arrPatternsTemp = CreatePatternsArray(this.GetSettingsValue(intSettingPatternID),
+			return CreatePatternsArray(this.GetSettingsValue(intSettingPatternID),
 				this.GetSettingsValue(intSettingPatternReplaceID));
-		
-			return arrPatternsTemp;
 		}
 		/// <summary>
 		/// Both strings split on ";" and pair by position; differing counts throw.

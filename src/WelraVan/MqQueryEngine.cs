@@ -135,8 +135,6 @@ namespace WelraVan
 
 			if (iQueryID >= 0)
 			{
-				int[] flds = FieldIDs;
-
 				var oQuery = new VNQuery();
 				oQuery.m_dbDef = m_oVNProject.GetDataStore(VNProject.DataStoreType.cenDef);
 				oQuery.ID = iQueryID;
@@ -151,12 +149,12 @@ namespace WelraVan
 				var oFldMgr			= new Mqsysutils40.CMqArrayMgr();
 				// The FROM clause must also cover fields used only in the conditions, so they are
 				// joined with the selected fields before GetFrom.
-				var oCondFlds		= oFldMgr.Concatenate(flds, ((MqCenInt.IMqCondExpressionCol)oQuery.Expressions).GetFieldsOfType(3));
+				var oCondFlds		= oFldMgr.Concatenate(FieldIDs, ((MqCenInt.IMqCondExpressionCol)oQuery.Expressions).GetFieldsOfType(3));
                 
 				var oMqSQLStatement	= new MqSQL10.CMqSQLStatement();
 				oMqSQLStatement.FromClause = oSQLEngine.GetFrom(oCondFlds);
 
-				object fldsColl = flds;
+				object fldsColl = FieldIDs;
                 string sSelect = oSQLEngine.GetSelect(ref fldsColl);
                 oMqSQLStatement.SelectClause = GetSelectClause(sSelect, queryStyle);
 
@@ -205,8 +203,7 @@ namespace WelraVan
         public DataSet GetQueryDataSet(int QueryID, int[] FieldIDs, QueryStyle queryStyle)
 		{
 			string sSQL		=	GetQuerySQL(QueryID, FieldIDs, queryStyle, true);
-			DataSet result	=	m_oVNProject.ExecuteQuery(sSQL);			
-			return result;
+			return m_oVNProject.ExecuteQuery(sSQL);
 		}
 	}
 }

@@ -24,9 +24,8 @@ namespace WelraVan
         /// <param name="Value"></param>
         public void SaveSettingValue(int SettingID, long UserID, string Value)
         {
-            long lUserID = UserID;
             string sql = "SELECT * FROM [tblOptions] WHERE [nUserID] = {0} AND [nSetting] = {1}";
-            sql = string.Format(sql, lUserID, SettingID);
+            sql = string.Format(sql, UserID, SettingID);
 
             Connection oConnection = new Connection();
 
@@ -50,7 +49,7 @@ namespace WelraVan
                     oRecordset.AddNew(Type.Missing, Type.Missing);
                     oRecordset.Fields["tValue"].Value = Value;
                     oRecordset.Fields["nSetting"].Value = SettingID;
-                    oRecordset.Fields["nUserID"].Value = lUserID;
+                    oRecordset.Fields["nUserID"].Value = UserID;
 
                     //get the next user option id            
                     MqDBTools404.CMQADOUtilities sqlUtils = new MqDBTools404.CMQADOUtilities();

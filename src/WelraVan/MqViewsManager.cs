@@ -49,9 +49,7 @@ namespace WelraVan
             string projName = GetProjectNameContainingView(ViewID).Replace(" ", "_");
             projName = HttpUtility.UrlEncode(projName);
 
-            string ViewURL = string.Format("{0}_{1}/HTML/censusmain.asp?View={0}%2F{1}&State=2", projName, viewName);
-
-            return ViewURL;
+            return string.Format("{0}_{1}/HTML/censusmain.asp?View={0}%2F{1}&State=2", projName, viewName);
         }
 
         public int GetProjectIDContainingView(int ViewID)
@@ -82,8 +80,7 @@ namespace WelraVan
         public string GetProjectNameContainingView(int ViewID)
         {
             int iProjectID = GetProjectIDContainingView(ViewID);
-            string projName = _mqCensusSessionCore.GetProjectName(iProjectID);
-            return projName;
+            return _mqCensusSessionCore.GetProjectName(iProjectID);
         }
 
 

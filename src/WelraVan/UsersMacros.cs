@@ -16,11 +16,9 @@ namespace WelraVan
         /// </summary>
         public static int CurrentUserSupervisor(MqCensusSessionCore oCenSess)
         {
-            int iSupervisor = 0;
             int iUserID = oCenSess.GetUserID();
             UserAccount oUserAccnt = new UserAccount(oCenSess, iUserID);
-            iSupervisor = MqCenUtilsNET.MqCenUtils.IfNullL(oUserAccnt.GetFieldValue("Supervisor"));
-            return iSupervisor;
+            return MqCenUtilsNET.MqCenUtils.IfNullL(oUserAccnt.GetFieldValue("Supervisor"));
         }
 
         /// <summary>

@@ -37,7 +37,7 @@ namespace WelraVan
                         if (oApp != null) {
                             string sProjectName = VNWebViewURL.GetProjNameFromPath(oRequest);
                             MqEventLog.LogInformation("GetAuthorizedSession sProjectName=" + sProjectName, MqEventLog.EventLogLevel.cenLogDetailedDebug);
-                            object oProjectName = (object)sProjectName;
+                            object oProjectName = sProjectName;
                             Boolean forceLoad = false;
                             oApp.OpenProject(ref oProjectName, ref forceLoad);
                         }

@@ -192,8 +192,7 @@ namespace WelraVan
 
         private string FormatUploadURL(string sFile, string sURL )
         {
-            string sReturn = sFile;
-            sReturn = "ViewFile.asp?FN=" + Uri.EscapeDataString(sFile) + 
+            string sReturn = "ViewFile.asp?FN=" + Uri.EscapeDataString(sFile) + 
                       "&FP=" + Uri.EscapeDataString(GetUploadFolder()) + "&Proj=" + Uri.EscapeDataString(m_oVNProject.MqProject.ProjectID.ToString());
 
             

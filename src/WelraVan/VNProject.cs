@@ -58,9 +58,7 @@ namespace WelraVan
 		/// </summary>
 		public MqDBTools404.cenProviderType GetDataProvider()
 		{
-			var oDSAdmin			= GetDataStore(DataStoreType.cenDat);
-			var retValue	= (MqDBTools404.cenProviderType)oDSAdmin.ProviderType;
-			return retValue;
+			return (MqDBTools404.cenProviderType)GetDataStore(DataStoreType.cenDat).ProviderType;
 		}
 
 
@@ -92,8 +90,7 @@ namespace WelraVan
 
 		public DataSet ExecuteQuery(string sSQLQuery)
 		{
-			var oDS		=	GetDataStore(DataStoreType.cenDat);
-            return oDS.ExecuteQuery(sSQLQuery);
+            return GetDataStore(DataStoreType.cenDat).ExecuteQuery(sSQLQuery);
         }
 
         /// <summary>

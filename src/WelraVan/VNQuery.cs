@@ -91,8 +91,7 @@ namespace WelraVan
         internal static string GetShowInSummaryListEntry(SessionContext oSessionContext)
         {
             // Example: user "jsmith" with session "42" gives "jsmith_42".
-            var result = oSessionContext.UserName + "_" + oSessionContext.SessionID;
-            return result;
+            return oSessionContext.UserName + "_" + oSessionContext.SessionID;
         }
         #endregion
     }

@@ -24,9 +24,8 @@ namespace WelraVan
             try
             {
                 // build the seed string
-                string sSeed = "";
-                sSeed = VNWebUtils.GetServerVariable("REMOTE_ADDR", oRequest);
-                sSeed += DateTime.Now.AddMinutes((double) iMinDiff).ToString("yyyyMMddHHmm");
+                string sSeed = VNWebUtils.GetServerVariable("REMOTE_ADDR", oRequest);
+                sSeed += DateTime.Now.AddMinutes(iMinDiff).ToString("yyyyMMddHHmm");
                 return VNCryptography.CalculateHMACHash(sSeed);
             }
             catch (Exception eX)

@@ -70,8 +70,7 @@ namespace WelraVan {
         private static string GetPwdResetToken(int iUserID, IMqCenApp oCenApp)
         {
             try {
-                String sToken = VNPwdResetTokenMgr.Generate(iUserID, oCenApp);
-                return sToken;
+                return VNPwdResetTokenMgr.Generate(iUserID, oCenApp);
             } catch (Exception oEx) {
                 MqEventLog.LogError(oEx);
                 return "";
