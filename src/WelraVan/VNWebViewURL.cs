@@ -9,16 +9,16 @@ namespace WelraVan
         {
             try
             {
-                string sPattern = VNWebUtils.GetCurrentURL(oRequest);
+                string sURL = VNWebUtils.GetCurrentURL(oRequest);
                 string sRightString = "";
                 string sProjName = "";
 
-                if (!string.IsNullOrEmpty(sPattern))
+                if (!string.IsNullOrEmpty(sURL))
                 {
-                    string[] arrPattern = sPattern.Split('/');
-                    if (arrPattern.Length >= 5)
+                    string[] arrURLParts = sURL.Split('/');
+                    if (arrURLParts.Length >= 5)
                     {
-                        sRightString = arrPattern[4];
+                        sRightString = arrURLParts[4];
                         if (!string.IsNullOrEmpty(sRightString))
                         {
                             string[] arrAppName = sRightString.Split('_');
